@@ -1,0 +1,28 @@
+using UnityEngine;
+using DG.Tweening;
+using CalviLioKit;
+
+public class KidsBedCharacterReceiver : MonoBehaviour, ICharacterCaptorEvents
+{
+	public GameObject screenMonitor;
+
+	void ICharacterCaptorEvents.OnCharacterCaptured(Interactable interactable, bool playSound)
+	{
+		
+	}
+
+	void ICharacterCaptorEvents.OnCharacterReleased(Interactable interactable, bool playSound)
+	{
+		
+	}
+
+	void ICharacterCaptorEvents.OnDragCharacterExit(Interactable interactable)
+	{
+		
+	}
+
+	void ICharacterCaptorEvents.OnDragCharacterOver(Interactable interactable)
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class LocationChangeElevatorDoors : MonoBehaviour
+{
+	public ElevatorController elevatorController;
+}

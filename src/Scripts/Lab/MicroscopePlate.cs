@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MicroscopePlate : MonoBehaviour
+{
+    public int numPlate;
+}

@@ -1,0 +1,7 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class VendingMachineBottleInteractable : MonoBehaviour
+{
+	public DrinkType drinkType;
+}
