@@ -1,5 +1,4 @@
 using CalviLioKit;
-using CalviLioKit.UIElement;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -17,7 +17,7 @@ public class SceneCommonGroup : MonoBehaviour {
 
 	public void AddInteractableToCommonGroup(Interactable interactable, bool isBackMovement = false) {
 
-		interactable.CancelDrag ();
+		interactable.CancelDrag (null);
 
 		interactable.betweenInteractablesCollider.enabled = false;
 		interactable.touchDetector.SetActive (false);

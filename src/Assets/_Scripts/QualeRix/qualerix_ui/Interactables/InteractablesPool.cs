@@ -1,4 +1,3 @@
-using Apps.CalviLioKit.Scripts.UI.Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Apps.CalviLioKit.Scripts.UI.Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

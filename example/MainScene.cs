@@ -1,0 +1,258 @@
+// The host's part of loading the game's main scene, as Unity would from its scene file: the objects are made in
+// code under an inactive root, their fields are wired, then the root is activated. Art is left out and every
+// sound is a blank clip named after its field. Touches are delivered the way Unity's EventSystem does.
+using System;
+using System.Linq;
+using System.Reflection;
+using CalviLioKit;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+
+public class MainScene {
+    public GameObject root;
+    public Camera camera;
+    public GameManager gameManager;
+    public SceneSound sound;
+    public EffectsController effects;
+    public GameUIManager ui;
+    public ParentalGate parentalGate;
+    public GameDelegate game;
+    public GameTitleController title;
+    public Button playButton;
+    public SceneNavigationController navigation;
+    public LocationNavigationController lobby;
+    public CharacterSelectionDock dock;
+    public BuyFullVersionController buyScreen;
+
+    public MainScene() {
+        root = new GameObject("Scene");
+        root.SetActive(false);
+        var r = root.transform;
+
+        camera = Add<Camera>(r, "Main Camera", new Vector3(0, 5, -9.7f));
+        camera.tag = "MainCamera";
+        camera.transform.localRotation = Quaternion.Euler(22, 0, 0);
+        var blur = camera.gameObject.AddComponent<BlurOptimized>();
+
+        gameManager = Add<GameManager>(r, "GameManager");
+        gameManager.appDefinition.inAppId = "fullversion";
+        effects = gameManager.gameObject.AddComponent<EffectsController>();
+        foreach (var field in typeof(EffectsController).GetFields().Where(f => f.FieldType == typeof(ParticleSystem)))
+            field.SetValue(effects, Add<ParticleSystem>(effects.transform, field.Name));
+
+        sound = Add<SceneSound>(r, "SceneSound");
+        FillClips(sound);
+        sound.backgroundMusics = new[] { Clip("Music1", 60), Clip("Music2", 60), Clip("Music3", 60) };
+
+        var canvas = Node("Canvas", r).transform;
+        ui = Add<GameUIManager>(canvas, "GameUIManager");
+        ui.gameIntroBars = Ui(canvas, "IntroBars").gameObject;
+        ui.backLocationButton = Ui(canvas, "BackButton").gameObject.AddComponent<BackLocationButtonTap>();
+        ui.backLocationButton.buttonImage = ui.backLocationButton.gameObject.AddComponent<Image>();
+        ui.lockFullVersion = Ui(canvas, "Lock").gameObject.AddComponent<LockFullVersion>();
+        ui.lockFullVersion.lockTransform = Ui(ui.lockFullVersion.transform, "LockIcon");
+        ui.lockFullVersion.circleTransform = Ui(ui.lockFullVersion.transform, "Circle");
+        ui.freeLocations = new LocationNavigationController[0];
+
+        buyScreen = Ui(canvas, "BuyFullVersion").gameObject.AddComponent<BuyFullVersionController>();
+        buyScreen.gameObject.SetActive(false);
+        buyScreen.fullVersionScreenGroup = Ui(buyScreen.transform, "Screen");
+        buyScreen.Background = buyScreen.fullVersionScreenGroup.gameObject.AddComponent<Image>();
+        buyScreen.ParticleTransform = Ui(buyScreen.fullVersionScreenGroup, "Particle");
+        buyScreen.ParticleImage = buyScreen.ParticleTransform.gameObject.AddComponent<Image>();
+        buyScreen.buyButtonText = Ui(buyScreen.fullVersionScreenGroup, "BuyButton").gameObject.AddComponent<Text>();
+        buyScreen.screenshotsGroup1 = Ui(buyScreen.fullVersionScreenGroup, "Screenshots1");
+        buyScreen.screenshotsGroup2 = Ui(buyScreen.fullVersionScreenGroup, "Screenshots2");
+        ui.buyFullVersion = buyScreen;
+
+        var uiController = Add<UIController>(canvas, "UIController");
+        parentalGate = Ui(canvas, "ParentalGate").gameObject.AddComponent<ParentalGate>();
+        parentalGate.gameObject.SetActive(false);
+        parentalGate.titleText = Ui(parentalGate.transform, "Title").gameObject.AddComponent<Text>();
+        parentalGate.questionText = Ui(parentalGate.transform, "Question").gameObject.AddComponent<Text>();
+        uiController.parentalGate = parentalGate;
+
+        title = Ui(canvas, "GameTitle").gameObject.AddComponent<GameTitleController>();
+        ui.gameTitle = title.gameObject;
+        title.heartTransform = Ui(title.transform, "Heart");
+        title.centralHopsital = Ui(title.transform, "CentralHospital");
+        title.storiesTransform = Ui(title.transform, "Stories");
+        title.storiesImage = title.storiesTransform.gameObject.AddComponent<Image>();
+        title.buttonPlayTransform = Ui(title.transform, "PlayButton");
+        title.buttonPlayImage = title.buttonPlayTransform.gameObject.AddComponent<Image>();
+        playButton = title.buttonPlayTransform.gameObject.AddComponent<Button>();
+
+        navigation = Add<SceneNavigationController>(r, "SceneNavigation");
+        navigation.cameraTransform = camera.transform;
+        navigation.sceneCommonGroup = Add<SceneCommonGroup>(camera.transform, "SceneCommonGroup", new Vector3(0, 0, 8));
+        navigation.backToLocationGlobalDetector = Node("BackToLocationDetector", camera.transform).transform;
+        lobby = Location("Lobby", Vector3.zero);
+        navigation.startingLocation = lobby;
+
+        dock = Add<CharacterSelectionDock>(camera.transform, "CharacterSelectionDock", new Vector3(0, -2, 5.5f));
+        dock.charactersGroup = Node("Characters", dock.transform).transform;
+        dock.dockButton = Node("DockButton", dock.transform).transform;
+        dock.bottomRightAnchor = Node("BottomRightAnchor", dock.transform).transform;
+        dock.bottomAnchor = Node("BottomAnchor", dock.transform).transform;
+        dock.backToLocationGlobalDetector = navigation.backToLocationGlobalDetector.gameObject;
+        dock.leftCharacterArrow = Node("LeftArrow", dock.transform);
+        dock.rightCharacterArrow = Node("RightArrow", dock.transform);
+        dock.slider = dock.dockButton.gameObject.AddComponent<CharacterSelectionDockSlider>();
+        dock.slider.selectionDock = dock;
+        dock.slider.dockTransform = dock.transform;
+        dock.slider.dragger = Node("Dragger", dock.dockButton).transform;
+        Box(dock.dockButton.gameObject, Vector3.one * .5f);
+        ui.characterSelectionDock = dock;
+
+        game = Add<GameDelegate>(r, "GameDelegate");
+        game.GameTitle = title;
+        game.touchRaycaster = camera.gameObject.AddComponent<PhysicsRaycaster>();
+        game.touchRaycaster2D = camera.gameObject.AddComponent<Physics2DRaycaster>();
+        game.mainCamera = blur;
+        game.characterSelectionDock = dock;
+        var intro = game.gameObject.AddComponent<Introduction>();
+        intro.cameraTransform = camera.transform;
+        intro.dockSlider = dock.slider;
+        intro.introductionGroup = Node("IntroductionGroup", r);
+        intro.hospitalFacade = Node("HospitalFacade", intro.introductionGroup.transform, new Vector3(0, 0, -6)).transform;
+        intro.hospitalDoorL = Node("HospitalDoorL", intro.hospitalFacade, new Vector3(-1, 0, 0)).transform;
+        intro.hospitalDoorR = Node("HospitalDoorR", intro.hospitalFacade, new Vector3(1, 0, 0)).transform;
+        intro.closeDoorClip = Clip("CloseDoor");
+        intro.startingLocationAfterIntroduction = lobby;
+
+        playButton.onClick.AddListener(game.PlayGame);
+        playButton.onClick.AddListener(gameManager.PlayGame);
+    }
+
+    /// <summary> Activates the scene, as Unity does when it has loaded it, and runs its first frame. </summary>
+    public MainScene Load() {
+        root.SetActive(true);
+        Engine.Step();
+        return this;
+    }
+
+    /// <summary> Taps the title's Play button and runs the introduction until the game is playing. </summary>
+    public MainScene Play() {
+        Engine.Run(2.5f);
+        Tap(playButton.gameObject);
+        Engine.Run(gameManager.introductionDuration + .5f);
+        return this;
+    }
+
+    // ---------- Building blocks
+
+    public static GameObject Node(string name, Transform parent, Vector3 localPosition = default, int layer = 0) {
+        var g = new GameObject(name) { layer = layer };
+        g.transform.SetParent(parent, false);
+        g.transform.localPosition = localPosition;
+        return g;
+    }
+
+    public static T Add<T>(Transform parent, string name, Vector3 localPosition = default) where T : Component =>
+        Node(name, parent, localPosition).AddComponent<T>();
+
+    public static RectTransform Ui(Transform parent, string name) {
+        var t = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        t.SetParent(parent, false);
+        return t;
+    }
+
+    public static BoxCollider Box(GameObject g, Vector3 size) {
+        var box = g.AddComponent<BoxCollider>();
+        box.size = size;
+        return box;
+    }
+
+    /// <summary> A blank clip: nothing is heard here, but the game's choice of clip can be seen. </summary>
+    public static AudioClip Clip(string name, float seconds = 1) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+
+    /// <summary> Gives every unset AudioClip field of the component a blank clip named after the field. </summary>
+    public static T FillClips<T>(T component) where T : Component {
+        foreach (var f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.FieldType == typeof(AudioClip)))
+            if (f.GetValue(component) == null) f.SetValue(component, Clip(f.Name));
+        return component;
+    }
+
+    /// <summary> A room: its LocationNavigationController with the "Interactables" group its props go in. </summary>
+    public LocationNavigationController Location(string name, Vector3 position) {
+        var location = Add<LocationNavigationController>(root.transform, name, position);
+        Node("Interactables", location.transform);
+        location.locationCameraPosition = camera.transform.localPosition + position;
+        location.locationCameraRotation = new Vector3(22, 0, 0);
+        location.visibleLocations = new LocationNavigationController[0];
+        return location;
+    }
+
+    /// <summary> A prop the player can drag, laid out as the game's Interactable expects: a rigidbody, its surface
+    /// and between-interactables colliders, its View, and a TouchDetector on the touch layer (8). </summary>
+    public static Interactable Prop(string name, Transform parent, Vector3 localPosition, params Type[] properties) {
+        var g = Node(name, parent, localPosition);
+        g.AddComponent<Rigidbody>();
+        var interactable = g.AddComponent<Interactable>();
+        foreach (var p in properties) g.AddComponent(p);
+        Box(Node("SurfaceCollider", g.transform), Vector3.one * .4f);
+        Box(Node("BetweenInteractablesCollider", g.transform), Vector3.one * .4f);
+        Node("View", g.transform);
+        Box(Node("TouchDetector", g.transform, default, 8), Vector3.one * .5f);
+        return interactable;
+    }
+
+    /// <summary> A receiver: a holder with an "AreaDetector" child on the receivers' layer (13) carrying T. </summary>
+    public static T Receiver<T>(string name, Transform parent, Vector3 localPosition, Vector3 size) where T : Component {
+        var holder = Node(name, parent, localPosition);
+        var area = Node("AreaDetector", holder.transform, default, 13);
+        Box(area, size);
+        return area.AddComponent<T>();
+    }
+
+    // ---------- Touches, delivered as Unity's EventSystem does after its raycast
+
+    /// <summary> World objects are touched through the camera's physics raycaster, which the game turns off
+    /// outside play; UI elements (RectTransforms) are always touchable. </summary>
+    public static bool Touchable(GameObject g) =>
+        g.transform is RectTransform || UnityEngine.Object.FindObjectsOfType<PhysicsRaycaster>().Any(r => r.enabled);
+
+    static PointerEventData Press(GameObject touched, Vector2 position) => new PointerEventData(null) {
+        position = position, pressPosition = position,
+        pointerPressRaycast = new RaycastResult { gameObject = touched, worldPosition = touched.transform.position },
+        pointerPress = ExecuteEvents.GetEventHandler<IPointerClickHandler>(touched) ?? ExecuteEvents.GetEventHandler<IDragHandler>(touched),
+        pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(touched),
+    };
+
+    public static Vector2 ScreenPoint(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+    /// <summary> A tap without drag: a click on the nearest handler upward from the touched object. </summary>
+    public static bool Tap(GameObject touched) {
+        if (!Touchable(touched)) return false;
+        var data = Press(touched, ScreenPoint(touched.transform.position));
+        bool handled = ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+        Engine.Step();
+        return handled;
+    }
+
+    /// <summary> Drags from the touched object to a screen point: the finger moves over the first half of the
+    /// frames and rests for the second half, one frame each, then lifts. </summary>
+    public static PointerEventData DragToScreen(GameObject touched, Vector2 to, int frames = 30) {
+        if (!Touchable(touched)) return null;
+        var from = ScreenPoint(touched.transform.position);
+        var data = Press(touched, from);
+        data.dragging = true;
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+        for (int i = 1; i <= frames; i++) {
+            var p = from + (to - from) * Mathf.Min(1, i / (frames * .5f));
+            data.delta = p - data.position;
+            data.position = p;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            Engine.Step();
+        }
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+        Engine.Step();
+        return data;
+    }
+
+    /// <summary> Drags a prop over a world point: the game holds a dragged prop 6% of the screen above the finger. </summary>
+    public static PointerEventData DragOver(GameObject touched, Vector3 world, int frames = 30) =>
+        DragToScreen(touched, ScreenPoint(world) - new Vector2(0, Screen.height * .06f), frames);
+}

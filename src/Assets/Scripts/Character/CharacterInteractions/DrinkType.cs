@@ -1,0 +1,5 @@
+public enum DrinkType {
+    Water,
+    Tea,
+    OrangeJuice
+}

@@ -1,0 +1,4 @@
+public interface IDrinkDispenserEvent {
+    void OnDispenseStarted();
+    void OnDispenseEnded();
+}

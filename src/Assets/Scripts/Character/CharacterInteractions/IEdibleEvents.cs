@@ -1,0 +1,3 @@
+public interface IEdibleEvents {
+    void OnCharacterEatEdible(CharacterProperty character);
+}

@@ -1,0 +1,8 @@
+public enum CharacterAge {
+    Undefined,
+    Baby,
+    Kid,
+    Teen,
+    Adult,
+    NonHumanoid
+}

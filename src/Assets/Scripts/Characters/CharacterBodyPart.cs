@@ -1,0 +1,11 @@
+public enum CharacterBodyPart {
+    None,
+    Head,
+    Face,
+    LeftArm,
+    RightArm,
+    BodyTop,
+    BodyBottom,
+    WholeBody,
+    Undefined
+}

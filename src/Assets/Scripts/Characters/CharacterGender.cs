@@ -1,0 +1,4 @@
+public enum CharacterGender {
+    Male,
+    Female
+}

@@ -1,0 +1,8 @@
+public enum CharacterSpecies {
+    Default,
+    Human,
+    Android,
+    Cat,
+    Dog,
+    Pig
+}

@@ -1,0 +1,4 @@
+public interface IStorageDragEvent {
+    void OnInteractableDragOverStorage(Interactable interactable);
+    void OnInteractableDragExitStorage(Interactable interactable);
+}

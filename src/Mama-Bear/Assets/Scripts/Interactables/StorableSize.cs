@@ -1,0 +1,9 @@
+public enum StorableSize {
+    Null,
+    Book,
+    Small,
+    Medium,
+    Large,
+    ExtraLarge,
+    Costume
+}

@@ -1,0 +1,5 @@
+public enum StorableType {
+    Null,
+    LabBeaker,
+    NewBorn
+}

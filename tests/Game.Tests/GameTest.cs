@@ -1,0 +1,31 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one process-wide scene: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary> Each test gets the main scene, freshly built and not yet loaded, and an unpaid store; it fails if
+/// the game threw while it ran. </summary>
+public abstract class GameTest : IDisposable {
+    protected readonly MainScene scene;
+
+    protected GameTest() {
+        Engine.Reset();
+        AppStore.Reset();
+        scene = new MainScene();
+    }
+
+    public void Dispose() {
+        var errors = Engine.exceptions.ToList();
+        Engine.Reset();
+        Assert.Empty(errors);
+    }
+
+    protected static Transform Slots(Transform parent, string name, int count) {
+        var group = MainScene.Node(name, parent).transform;
+        for (int i = 0; i < count; i++) MainScene.Node(name + i, group, new Vector3(i * .3f, 0, 0));
+        return group;
+    }
+}
