@@ -207,12 +207,82 @@ public class MainScene {
         return area.AddComponent<T>();
     }
 
+    /// <summary> A character laid out as the game's character prefabs are: an Interactable with the character's
+    /// components, an animated View holding its body containers, a touch detector on each limb and a receiver
+    /// (layer 13) on each body part that props are offered to. </summary>
+    public static CharacterProperty Character(string name, Transform parent, Vector3 localPosition, CharacterAge age,
+            CharacterGender gender = CharacterGender.Male, CharacterSpecies species = CharacterSpecies.Human) {
+        var interactable = Prop(name, parent, localPosition, typeof(CharacterProperty), typeof(CharacterStateController),
+            typeof(CharacterVoices), typeof(CharacterTouchEvents), typeof(CharacterOutfit), typeof(CharacterAppearance), typeof(CharacterDisease));
+        var c = interactable.GetComponent<CharacterProperty>();
+        c.characterAge = age; c.characterGender = gender; c.characterSpecies = species;
+        var view = interactable.transform.Find("View");
+        view.gameObject.AddComponent<Animator>();
+        Transform Part(string part, float y, params string[] children) {
+            var t = Node(part, view, new Vector3(0, y, 0)).transform;
+            foreach (var child in children) Node(child, t);
+            return t;
+        }
+        c.containerHip = Part("Hip", .5f, "Character_Brief");
+        c.containerBody = Part("Body", .8f, "Character_Shirt_Default");
+        c.containerArmUpL = Part("ArmUpL", .9f, "Character_Shirt_Default_Sleeve_L");
+        c.containerArmDwL = Part("ArmDwL", .7f);
+        c.containerHandL = Part("HandL", .6f);
+        c.containerArmUpR = Part("ArmUpR", .9f, "Character_Shirt_Default_Sleeve_R");
+        c.containerArmDwR = Part("ArmDwR", .7f);
+        c.containerHandR = Part("HandR", .6f);
+        c.containerHead = Part("Head", 1.3f);
+        c.containerEyesNormal = Part("EyesNormal", 1.35f, "Color0", "Color1");
+        c.containerEyesSmile = Part("EyesSmile", 1.35f);
+        c.containerEyesSuprise = Part("EyesSurprise", 1.35f);
+        c.containerEyesSick = Part("EyesSick", 1.35f, "Color0", "Color1");
+        c.containerMouth = Part("Mouth", 1.2f);
+        c.containerMouthSick = Part("MouthSick", 1.2f, "Skin0", "Skin1", "Skin2");
+        c.containerHair = Part("Hair", 1.5f, "Haircut0", "Haircut1");
+        c.containerBeard = Part("Beard", 1.2f, "Beard0", "Beard1");
+        foreach (Transform group in new[] { c.containerHair, c.containerBeard })
+            foreach (Transform style in group) { Node("Color0", style); Node("Color1", style); }
+        c.containerLegUpL = Part("LegUpL", .4f); c.containerLegDwL = Part("LegDwL", .2f); c.containerFootL = Part("FootL", 0);
+        c.containerLegUpR = Part("LegUpR", .4f); c.containerLegDwR = Part("LegDwR", .2f); c.containerFootR = Part("FootR", 0);
+        var outfit = c.GetComponent<CharacterOutfit>();
+        outfit.torsoGroup = Part("Torso", .8f);
+        c.GetComponent<CharacterAppearance>().skinGroups = new[] { Part("Skin", .8f, "Skin0", "Skin1", "Skin2") };
+        var parts = new[] { (CharacterBodyPart.LeftArm, c.containerHandL), (CharacterBodyPart.RightArm, c.containerHandR),
+            (CharacterBodyPart.Head, c.containerHead), (CharacterBodyPart.Face, c.containerMouth), (CharacterBodyPart.WholeBody, c.containerBody) };
+        c.touchDetectors = new Collider[parts.Length];
+        for (int i = 0; i < parts.Length; i++) {
+            var (part, container) = parts[i];
+            var detector = Node(part + "TouchDetector", container, default, 8);
+            detector.AddComponent<CharacterExtremityTouchDetector>().detectorBodyPart = part;
+            c.touchDetectors[i] = Box(detector, Vector3.one * .2f);
+            var receiver = Node(part + "Receiver", container, default, 13);
+            Box(receiver, Vector3.one * .25f);
+            receiver.AddComponent<CharacterExtremityReceiver>().receiverBodyPart = part;
+        }
+        return c;
+    }
+
+    /// <summary> A seat: a CharacterCaptor on an area detector, with one spot for each age given, the place the
+    /// character sits in, and the touch detector the player drags a seated character off with. </summary>
+    public static CharacterCaptor Seat(string name, Transform parent, Vector3 localPosition, CharacterState state, params CharacterAge[] ages) {
+        var captor = Receiver<CharacterCaptor>(name, parent, localPosition, Vector3.one);
+        captor.characterSpots = ages.Select(age => {
+            var spot = ScriptableObject.CreateInstance<CharacterCaptorSpot>();
+            spot.characterAge = age;
+            spot.characterState = state;
+            return spot;
+        }).ToArray();
+        captor.transformParentWhenCaptured = Node("Seated", captor.transform.parent).transform;
+        Box(Node("TouchDetector", captor.transform, default, 8), Vector3.one).gameObject.AddComponent<CharacterCaptorTouchDetector>();
+        return captor;
+    }
+
     // ---------- Touches, delivered as Unity's EventSystem does after its raycast
 
-    /// <summary> World objects are touched through the camera's physics raycaster, which the game turns off
-    /// outside play; UI elements (RectTransforms) are always touchable. </summary>
-    public static bool Touchable(GameObject g) =>
-        g.transform is RectTransform || UnityEngine.Object.FindObjectsOfType<PhysicsRaycaster>().Any(r => r.enabled);
+    /// <summary> A world object is touched through its enabled collider and the camera's physics raycaster, which
+    /// the game turns off outside play; UI elements (RectTransforms) are touchable while shown. </summary>
+    public static bool Touchable(GameObject g) => g.activeInHierarchy && (g.transform is RectTransform
+        || g.GetComponents<Collider>().Any(c => c.enabled) && UnityEngine.Object.FindObjectsOfType<PhysicsRaycaster>().Any(r => r.enabled));
 
     static PointerEventData Press(GameObject touched, Vector2 position) => new PointerEventData(null) {
         position = position, pressPosition = position,

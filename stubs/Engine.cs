@@ -76,14 +76,16 @@ namespace UnityEngine {
             Random.InitState(1);
         }
 
-        static IEnumerable<MonoBehaviour> Live() =>
-            objects.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
+        static IEnumerable<MonoBehaviour> Live(bool newestFirst = false) =>
+            (newestFirst ? Enumerable.Reverse(objects.ToList()) : objects.ToList())
+                .Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
 
         static void RunStarts() {
             bool any = true;
             while (any) {
                 any = false;
-                foreach (var mb in Live().Where(m => m.awoken && !m.started && m.enabled)) {
+                // Newest first: as in the scenes the game was made with, children start before their parents.
+                foreach (var mb in Live(true).Where(m => m.awoken && !m.started && m.enabled)) {
                     if (mb.started || !mb.isActiveAndEnabled || mb.destroyed) continue;
                     mb.started = any = true;
                     if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);

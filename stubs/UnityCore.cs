@@ -301,7 +301,7 @@ namespace UnityEngine {
                     if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                     else if (t == typeof(string)) f.SetValue(obj, "");
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)
-                        || t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                        || t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
                         f.SetValue(obj, Activator.CreateInstance(t));
                 }
             }

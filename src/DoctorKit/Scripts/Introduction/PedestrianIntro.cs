@@ -60,7 +60,7 @@ public class PedestrianIntro : MonoBehaviour
     {
         if (pathPedestrian)
         {
-            transform.position = comePath[goPath.Length - 1];
+            transform.position = comePath[comePath.Length - 1];
 
             transform.DOPath(goPath, timeTravel, PathType.CatmullRom, PathMode.Full3D, 1, Color.green).SetLookAt(0.01f, Vector3.back).SetEase(Ease.Linear).OnComplete(StartAnimation);
         }
@@ -79,7 +79,7 @@ public class PedestrianIntro : MonoBehaviour
     {
         if (pathPedestrian)
         {
-            transform.position = goPath[comePath.Length - 1];
+            transform.position = goPath[goPath.Length - 1];
 
             transform.DOPath(comePath, timeTravel, PathType.CatmullRom, PathMode.Full3D, 1, Color.red).SetLookAt(0.01f, Vector3.back).SetEase(Ease.Linear).OnComplete(StartAnimation);
         }
