@@ -27,8 +27,14 @@ public class GameManager : CalviLioKit.Singleton<GameManager> {
         SetGameState(GameState.Playing);
     }
 
-    void Start() {
+    // The title: at launch, and whenever the player goes back to it.
+    public void ShowGameTitle() {
+        CancelInvoke("StartPlaying");
         SetGameState(GameState.GameTitle);
+    }
+
+    void Start() {
+        ShowGameTitle();
     }
 
     void Awake() {
