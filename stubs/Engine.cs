@@ -21,7 +21,7 @@ namespace UnityEngine {
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<(Object obj, float time)> delayedDestroys = new List<(Object, float)>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo method, bool takesArg)> methods = new Dictionary<(Type, string), (MethodInfo, bool)>();
         static float fixedTimeLeft;
 
         /// <summary> Every clip an AudioSource started, in order: what the player heard. </summary>
@@ -76,9 +76,20 @@ namespace UnityEngine {
             Random.InitState(1);
         }
 
-        static IEnumerable<MonoBehaviour> Live(bool newestFirst = false) =>
-            (newestFirst ? Enumerable.Reverse(objects.ToList()) : objects.ToList())
-                .Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
+        /// <summary> The behaviours of the active objects, parents before children (or the other way round). </summary>
+        static List<MonoBehaviour> Live(bool newestFirst = false) {
+            var active = new List<GameObject>();
+            foreach (var g in objects) if (g.transform.parent == null && g.m_activeSelf) CollectActive(g, active);
+            if (newestFirst) active.Reverse();
+            var live = new List<MonoBehaviour>();
+            foreach (var g in active) foreach (var c in g.components) if (c is MonoBehaviour mb) live.Add(mb);
+            return live;
+        }
+
+        static void CollectActive(GameObject g, List<GameObject> active) {
+            active.Add(g);
+            foreach (var child in g.transform.children) if (child.gameObject.m_activeSelf) CollectActive(child.gameObject, active);
+        }
 
         static void RunStarts() {
             bool any = true;
@@ -107,21 +118,22 @@ namespace UnityEngine {
             coroutines.RemoveAll(c => c.done);
         }
 
-        static MethodInfo Find(Type type, string name) {
-            if (methods.TryGetValue((type, name), out var found)) return found;
+        static (MethodInfo method, bool takesArg) Find(Type type, string name) {
+            if (methods.TryGetValue((type, name), out var cached)) return cached;
+            MethodInfo found = null;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType) {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
             }
-            return methods[(type, name)] = found;
+            return methods[(type, name)] = (found, found != null && found.GetParameters().Length == 1);
         }
 
         /// <summary> Calls a message method by name, public or private, as Unity does; exceptions are logged. </summary>
         internal static object Call(MonoBehaviour mb, string name, object arg = null) {
-            var m = Find(mb.GetType(), name);
+            var (m, takesArg) = Find(mb.GetType(), name);
             if (m == null) return null;
             try {
-                return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+                return m.Invoke(mb, takesArg ? new[] { arg } : null);
             } catch (TargetInvocationException e) {
                 Debug.LogException(e.InnerException);
                 return null;

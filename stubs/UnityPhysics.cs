@@ -69,9 +69,9 @@ namespace UnityEngine {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         internal static void Simulate(float dt) {
-            foreach (var g in Engine.objects.ToList().Where(g => g.activeInHierarchy)) {
-                var body = g.GetComponent<Rigidbody>();
-                if (body != null && !body.isKinematic && body.velocity != Vector3.zero) g.transform.position += body.velocity * dt;
+            foreach (var g in Engine.objects.ToList()) {
+                foreach (var c in g.components)
+                    if (c is Rigidbody body && !body.isKinematic && body.velocity != Vector3.zero && g.activeInHierarchy) g.transform.position += body.velocity * dt;
             }
         }
 
@@ -128,7 +128,14 @@ namespace UnityEngine {
         public float fieldOfView = 60;
         public float nearClipPlane = .3f;
 
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        static Camera cachedMain;
+        public static Camera main {
+            get {
+                if (!cachedMain || !cachedMain.isActiveAndEnabled || !cachedMain.CompareTag("MainCamera"))
+                    cachedMain = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+                return cachedMain;
+            }
+        }
 
         float aspect => Screen.width / (float)Screen.height;
         float tanHalf => (float)Math.Tan(fieldOfView * .5f * Mathf.Deg2Rad);
