@@ -248,7 +248,7 @@ public class MainScene {
         outfit.torsoGroup = Part("Torso", .8f);
         c.GetComponent<CharacterAppearance>().skinGroups = new[] { Part("Skin", .8f, "Skin0", "Skin1", "Skin2") };
         var parts = new[] { (CharacterBodyPart.LeftArm, c.containerHandL), (CharacterBodyPart.RightArm, c.containerHandR),
-            (CharacterBodyPart.Head, c.containerHead), (CharacterBodyPart.Face, c.containerMouth), (CharacterBodyPart.WholeBody, c.containerBody) };
+            (CharacterBodyPart.Head, c.containerHead), (CharacterBodyPart.Face, Part("Face", 1.2f)), (CharacterBodyPart.WholeBody, c.containerBody) };
         c.touchDetectors = new Collider[parts.Length];
         for (int i = 0; i < parts.Length; i++) {
             var (part, container) = parts[i];

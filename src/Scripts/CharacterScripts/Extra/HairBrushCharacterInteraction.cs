@@ -75,7 +75,7 @@ public class HairBrushCharacterInteraction : CharacterInteraction
         {
             if (this.characterToReact.appearance != null)
             {
-                EffectsController.instance.ShowSuccessParticles(this.characterToReact.containerHead.position + new Vector3(0, 0.4f, 0));
+                EffectsController.instance.ShowSuccessParticles(this.characterToReact.containerHead.position + new Vector3(0, 0.4f, 0), true);
                 GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSuccess);
 
                 this.characterToReact.appearance.ToggleHaircut();
