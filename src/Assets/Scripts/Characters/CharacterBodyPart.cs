@@ -1,4 +1,5 @@
 public enum CharacterBodyPart {
+    Undefined,
     None,
     Head,
     Face,
@@ -6,6 +7,5 @@ public enum CharacterBodyPart {
     RightArm,
     BodyTop,
     BodyBottom,
-    WholeBody,
-    Undefined
+    WholeBody
 }
