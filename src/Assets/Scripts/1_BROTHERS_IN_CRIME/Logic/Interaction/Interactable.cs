@@ -173,7 +173,7 @@ public class Interactable : MonoBehaviour,
     void IDragHandler.OnDrag(PointerEventData eventData) {
         if (isBusy) { return; }
         if (!isDragging) { return; }
-        if (!GameDelegate.instance.allowDrag) { CancelDrag(eventData); }
+        if (!GameDelegate.instance.allowDrag) { CancelDrag(eventData); return; }
 
         touchScreenPosition = eventData.position;
         touchScreenPosition.y += Screen.height * .06f; //Offset to aim upper receivers, as it is more intuitive
