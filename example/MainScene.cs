@@ -91,14 +91,21 @@ public class MainScene {
         lobby = Location("Lobby", Vector3.zero);
         navigation.startingLocation = lobby;
 
-        dock = Add<CharacterSelectionDock>(camera.transform, "CharacterSelectionDock", new Vector3(0, -2, 5.5f));
-        dock.charactersGroup = Node("Characters", dock.transform).transform;
-        dock.dockButton = Node("DockButton", dock.transform).transform;
+        // The dock slides at the camera (the slider sets its local z to 0); what is seen of it hangs from the bottom anchor, 5.5 ahead.
+        dock = Add<CharacterSelectionDock>(camera.transform, "CharacterSelectionDock");
         dock.bottomRightAnchor = Node("BottomRightAnchor", dock.transform).transform;
         dock.bottomAnchor = Node("BottomAnchor", dock.transform).transform;
+        dock.charactersGroup = Node("Characters", dock.bottomAnchor).transform;
+        dock.dockButton = Node("DockButton", dock.bottomAnchor).transform;
         dock.backToLocationGlobalDetector = navigation.backToLocationGlobalDetector.gameObject;
-        dock.leftCharacterArrow = Node("LeftArrow", dock.transform);
-        dock.rightCharacterArrow = Node("RightArrow", dock.transform);
+        dock.leftCharacterArrow = Node("LeftArrow", dock.bottomAnchor, new Vector3(-2.1f, 0, 0));
+        dock.rightCharacterArrow = Node("RightArrow", dock.bottomAnchor, new Vector3(2.1f, 0, 0));
+        foreach (var (arrow, delta) in new[] { (dock.leftCharacterArrow, 1f), (dock.rightCharacterArrow, -1f) }) {
+            Box(arrow, Vector3.one * .3f);
+            var arrowDetector = arrow.AddComponent<CharacterSelectionArrowTouchDetector>();
+            arrowDetector.characterSelectionDock = dock;
+            arrowDetector.delta = delta;
+        }
         dock.slider = dock.dockButton.gameObject.AddComponent<CharacterSelectionDockSlider>();
         dock.slider.selectionDock = dock;
         dock.slider.dockTransform = dock.transform;
