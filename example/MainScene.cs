@@ -49,8 +49,10 @@ public class MainScene {
         var canvas = Node("Canvas", r).transform;
         ui = Add<GameUIManager>(canvas, "GameUIManager");
         ui.gameIntroBars = Ui(canvas, "IntroBars").gameObject;
+        ui.gameIntroBars.SetActive(false);
         ui.backLocationButton = Ui(canvas, "BackButton").gameObject.AddComponent<BackLocationButtonTap>();
         ui.backLocationButton.buttonImage = ui.backLocationButton.gameObject.AddComponent<Image>();
+        ui.backLocationButton.gameObject.SetActive(false);
         ui.lockFullVersion = Ui(canvas, "Lock").gameObject.AddComponent<LockFullVersion>();
         ui.lockFullVersion.lockTransform = Ui(ui.lockFullVersion.transform, "LockIcon");
         ui.lockFullVersion.circleTransform = Ui(ui.lockFullVersion.transform, "Circle");
