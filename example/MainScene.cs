@@ -314,24 +314,44 @@ public class MainScene {
     /// <summary> Drags from the touched object to a screen point: the finger moves over the first half of the
     /// frames and rests for the second half, one frame each, then lifts. </summary>
     public static PointerEventData DragToScreen(GameObject touched, Vector2 to, int frames = 30) {
-        if (!Touchable(touched)) return null;
-        var from = ScreenPoint(touched.transform.position);
-        var data = Press(touched, from);
-        data.dragging = true;
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
-        for (int i = 1; i <= frames; i++) {
-            var p = from + (to - from) * Mathf.Min(1, i / (frames * .5f));
-            data.delta = p - data.position;
-            data.position = p;
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
-        Engine.Step();
+        var data = Grab(touched, ScreenPoint(touched.transform.position), 0);
+        if (data == null) return null;
+        var from = data.position;
+        for (int i = 1; i <= frames; i++) Hold(data, from + (to - from) * Mathf.Min(1, i / (frames * .5f)), 1);
+        Lift(data);
         return data;
     }
 
-    /// <summary> Drags a prop over a world point: the game holds a dragged prop 6% of the screen above the finger. </summary>
+    /// <summary> Touches the object, begins a drag and holds the finger at a screen point for some frames, without
+    /// lifting it; null when the object can't be touched. </summary>
+    public static PointerEventData Grab(GameObject touched, Vector2 finger, int frames = 20) {
+        if (!Touchable(touched)) return null;
+        var data = Press(touched, ScreenPoint(touched.transform.position));
+        data.dragging = true;
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+        Hold(data, finger, frames);
+        return data;
+    }
+
+    /// <summary> Moves the held finger to a screen point and keeps it there: a drag event and a frame each frame. </summary>
+    public static void Hold(PointerEventData data, Vector2 finger, int frames = 20) {
+        for (int i = 0; i < frames; i++) {
+            data.delta = finger - data.position;
+            data.position = finger;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            Engine.Step();
+        }
+    }
+
+    public static void Lift(PointerEventData data) {
+        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+        Engine.Step();
+    }
+
+    /// <summary> Where the finger is when the game holds a dragged prop over a world point: 6% of the screen below. </summary>
+    public static Vector2 Over(Vector3 world) => ScreenPoint(world) - new Vector2(0, Screen.height * .06f);
+
+    /// <summary> Drags a prop over a world point and drops it there. </summary>
     public static PointerEventData DragOver(GameObject touched, Vector3 world, int frames = 30) =>
-        DragToScreen(touched, ScreenPoint(world) - new Vector2(0, Screen.height * .06f), frames);
+        DragToScreen(touched, Over(world), frames);
 }

@@ -26,7 +26,7 @@ public class CareTests : GameTest {
         Assert.True(views.viewOnDrinkDepleted.activeSelf);
         Assert.False(views.viewOnDrinkFull.activeSelf);
         Assert.Contains(depleted, Engine.playedClips);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Theory]
@@ -47,7 +47,7 @@ public class CareTests : GameTest {
         Assert.InRange(drunk, takenAway ? 60 : amount, takenAway ? 99 : amount);
         Assert.Equal(drunk, cup.drinkable.drinkAmount);
         Assert.False(man.containerMouth.gameObject.activeSelf);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class CareTests : GameTest {
         Assert.Equal(100, cup.drinkable.drinkAmount);
         Assert.Equal(Vector3.one, cup.drinkable.contentGroup.localScale);
         Assert.Equal(1, probe.refills);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Theory]
@@ -82,7 +82,7 @@ public class CareTests : GameTest {
         Contents(cup, content);
         scene.Load().Play();
 
-        Lift(Hold(cup, machine.transform.position, 1.5f));
+        MainScene.Lift(Hold(cup, machine.transform.position, 1.5f));
 
         Assert.False(pour.particles.isPlaying);
         Assert.Equal(amount, cup.drinkable.drinkAmount);
@@ -103,7 +103,7 @@ public class CareTests : GameTest {
         Assert.Equal(100, cup.drinkable.drinkAmount);
         Assert.True(jug.GetComponent<DrinkDispenser>().isDispensing);
         Assert.NotEqual(Vector3.zero, jug.view.transform.localPosition);
-        Lift(hold);
+        MainScene.Lift(hold);
         Engine.Run(.5f);
 
         Assert.False(jug.GetComponent<DrinkDispenser>().isDispensing);
@@ -125,7 +125,7 @@ public class CareTests : GameTest {
 
         Assert.Equal(30, cup.drinkable.drinkAmount);
         Assert.False(jug.GetComponent<DrinkDispenser>().isDispensing);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Fact]
@@ -138,7 +138,7 @@ public class CareTests : GameTest {
 
         Assert.Equal(100, cup.drinkable.drinkAmount);
         Assert.Equal(Vector3.one, cup.drinkable.contentGroup.localScale);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Fact]
@@ -150,7 +150,7 @@ public class CareTests : GameTest {
         var hold = Hold(food, man.containerMouth.position, .5f);
         Assert.True(man.containerMouth.gameObject.activeSelf);
         Assert.Contains(scene.sound.adultMaleOpenMouth, Engine.playedClips);
-        Lift(hold);
+        MainScene.Lift(hold);
         Engine.Run(.2f);
 
         Assert.Contains(scene.sound.characterEating, Engine.playedClips);
@@ -188,7 +188,7 @@ public class CareTests : GameTest {
         var view = man.transform.Find("View");
         Assert.False(view.Find(shown).gameObject.activeSelf);
 
-        Lift(Hold(item, man.containerHead.position, 1.2f));
+        MainScene.Lift(Hold(item, man.containerHead.position, 1.2f));
 
         Assert.True(view.Find(shown).gameObject.activeSelf);
         Assert.True(scene.effects.successParticles.isPlaying);
@@ -206,7 +206,7 @@ public class CareTests : GameTest {
         var item = MainScene.Prop("Tool", Props, new Vector3(-1, .5f, 0), tool);
         scene.Load().Play();
 
-        Lift(Hold(item, man.containerHead.position, 1.5f));
+        MainScene.Lift(Hold(item, man.containerHead.position, 1.5f));
 
         Assert.Equal(0, man.appearance.hairNum + man.appearance.numBeard);
         Assert.DoesNotContain(scene.sound.OnSuccess, Engine.playedClips);
@@ -225,7 +225,7 @@ public class CareTests : GameTest {
         Move(hold, man.transform.position + new Vector3(-1.5f, 0, 0), .5f);
 
         Assert.False(man.containerMouth.gameObject.activeSelf);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Fact]
@@ -238,7 +238,7 @@ public class CareTests : GameTest {
         clip.clipOnCharacterDrag = MainScene.Clip("Giggle");
         scene.Load().Play();
 
-        Lift(Hold(toy, man.containerHead.position, 4));
+        MainScene.Lift(Hold(toy, man.containerHead.position, 4));
 
         Assert.Equal(2, Engine.playedClips.FindAll(c => c == clip.clipOnCharacterDrag).Count);
     }
@@ -254,7 +254,7 @@ public class CareTests : GameTest {
         var hold = Hold(virus.GetComponent<Interactable>(), man.containerHead.position, .5f);
         Assert.True(man.containerEyesSuprise.gameObject.activeSelf);
         Assert.NotEqual(Quaternion.identity, wobble.virusTransform.localRotation);
-        Lift(hold);
+        MainScene.Lift(hold);
 
         Assert.True(man.disease.isInfected);
         Assert.True(man.containerEyesSick.gameObject.activeSelf);
@@ -428,23 +428,8 @@ public class CareTests : GameTest {
     }
 
     /// <summary> Picks a prop up and holds it over a world point for some seconds, without lifting the finger. </summary>
-    static PointerEventData Hold(Interactable prop, Vector3 world, float seconds) {
-        var data = new PointerEventData(null) { pointerDrag = prop.gameObject, position = MainScene.ScreenPoint(prop.transform.position), dragging = true };
-        ExecuteEvents.Execute(prop.gameObject, data, ExecuteEvents.beginDragHandler);
-        Move(data, world, seconds);
-        return data;
-    }
+    static PointerEventData Hold(Interactable prop, Vector3 world, float seconds) =>
+        MainScene.Grab(prop.touchDetector, MainScene.Over(world), (int)Math.Round(seconds * 50));
 
-    static void Move(PointerEventData data, Vector3 world, float seconds) {
-        data.position = MainScene.ScreenPoint(world) - new Vector2(0, Screen.height * .06f);
-        for (float t = 0; t < seconds - 1e-4f; t += .02f) {
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-    }
-
-    static void Lift(PointerEventData data) {
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
-        Engine.Step();
-    }
+    static void Move(PointerEventData data, Vector3 world, float seconds) => MainScene.Hold(data, MainScene.Over(world), (int)Math.Round(seconds * 50));
 }

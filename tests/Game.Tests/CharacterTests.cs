@@ -188,11 +188,11 @@ public class CharacterTests : GameTest {
         scene.Load().Play();
         var animator = Animator(kid);
 
-        var data = Hover(toy.interactable.touchDetector, kid.containerHandL.position);
+        var data = MainScene.Grab(toy.interactable.touchDetector, MainScene.Over(kid.containerHandL.position));
         Assert.Equal(!handFull, animator.GetBool("LookRight"));
         Assert.False(animator.GetBool("LookLeft"));
 
-        Move(data, right);
+        MainScene.Hold(data, MainScene.Over(right));
         Assert.False(animator.GetBool("LookRight"));
     }
 
@@ -452,21 +452,4 @@ public class CharacterTests : GameTest {
         c.GetComponentsInChildren<CharacterExtremityTouchDetector>().First(d => d.detectorBodyPart == part).gameObject;
 
     static string[] Shown(Transform group) => group.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
-
-    // Holds a prop over a world point without lifting the finger.
-    static PointerEventData Hover(GameObject touched, Vector3 world) {
-        var data = new PointerEventData(null) { dragging = true, position = MainScene.ScreenPoint(touched.transform.position) };
-        data.pointerPress = data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(touched);
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
-        Move(data, world);
-        return data;
-    }
-
-    static void Move(PointerEventData data, Vector3 world) {
-        data.position = MainScene.ScreenPoint(world) - new Vector2(0, Screen.height * .06f);
-        for (int i = 0; i < 20; i++) {
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-    }
 }

@@ -14,12 +14,12 @@ public class CoreHandlingTests : GameTest {
         scene.Load().Play();
 
         var target = new Vector3(1, 1, 0);
-        var touch = Hold(ball.touchDetector, Over(target));
+        var touch = Grab(ball.touchDetector, Over(target));
         Assert.True((ScreenPoint(ball.transform.position) - ScreenPoint(target)).magnitude < 3);
         Assert.Equal(31, ball.view.layer);
         Assert.Equal(1.3f, ball.view.transform.localScale.x, 2);
         Assert.False(ball.interactableRigidbody.useGravity);
-        Release(touch);
+        Lift(touch);
         Engine.Run(.3f);
 
         Assert.Equal(0, ball.view.layer);
@@ -35,7 +35,7 @@ public class CoreHandlingTests : GameTest {
         var ball = Prop("Ball", Props, new Vector3(0, .5f, 0));
         scene.Load().Play();
 
-        Hold(ball.touchDetector, new Vector2(x * Screen.width, y * Screen.height), 15);
+        Grab(ball.touchDetector, new Vector2(x * Screen.width, y * Screen.height), 15);
 
         var seen = ScreenPoint(ball.transform.position);
         Assert.Equal(expectedX, seen.x / Screen.width, 2);
@@ -52,9 +52,9 @@ public class CoreHandlingTests : GameTest {
         book.GetComponent<StorableProperty>().size = StorableSize.Small;
         scene.Load().Play();
 
-        var touch = Hold(book.touchDetector, Over(target));
+        var touch = Grab(book.touchDetector, Over(target));
         Assert.True(near.storageGlow.activeSelf && far.storageGlow.activeSelf);
-        Release(touch);
+        Lift(touch);
 
         Assert.Equal(near.destinationSmall.GetChild(0), book.transform.parent);
         Assert.False(far.storageGlow.activeSelf);
@@ -67,9 +67,9 @@ public class CoreHandlingTests : GameTest {
         var bottle = Prop("Bottle", Props, new Vector3(-2, .5f, 0), typeof(DisposableProperty));
         scene.Load().Play();
 
-        var touch = Hold(can.touchDetector, Over(bin.transform.position));
+        var touch = Grab(can.touchDetector, Over(bin.transform.position));
         scene.navigation.NavigationMovementStart(scene.lobby);
-        Move(touch, Over(bin.transform.position), 1);
+        Hold(touch, Over(bin.transform.position), 1);
         Assert.False(can.isDragging);
         scene.navigation.NavigationMovementEnd();
         Engine.Run(1.1f);
@@ -105,9 +105,9 @@ public class CoreHandlingTests : GameTest {
         laptop.GetComponent<Laptop>().laptopLid = lid;
         scene.Load().Play();
 
-        var touch = Hold(laptop.touchDetector, Over(new Vector3(1, 1, 0)));
+        var touch = Grab(laptop.touchDetector, Over(new Vector3(1, 1, 0)));
         Assert.True(Quaternion.Angle(Quaternion.Euler(-90, 0, 0), lid.localRotation) < 1);
-        Release(touch);
+        Lift(touch);
         Engine.Run(.3f);
 
         Assert.True(Quaternion.Angle(Quaternion.identity, lid.localRotation) < 1);
@@ -124,11 +124,11 @@ public class CoreHandlingTests : GameTest {
         scene.Load().Play();
         Assert.False(sparks.isPlaying);
 
-        var touch = Hold(tool.touchDetector, Over(new Vector3(1, 1, 0)));
+        var touch = Grab(tool.touchDetector, Over(new Vector3(1, 1, 0)));
         Assert.True(tool.interactableRigidbody.isKinematic);
         Assert.False(blade.enabled);
         Assert.True(sparks.isPlaying);
-        Release(touch);
+        Lift(touch);
 
         Assert.False(tool.interactableRigidbody.isKinematic);
         Assert.True(blade.enabled);
@@ -146,10 +146,10 @@ public class CoreHandlingTests : GameTest {
         kid.SendMessage("OnCollisionStay", new Collision(floor));
         Assert.True(shadow.shadowTransform.activeSelf);
 
-        var touch = Hold(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0)));
+        var touch = Grab(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0)));
         kid.SendMessage("OnCollisionStay", new Collision(floor));
         Assert.False(shadow.shadowTransform.activeSelf);
-        Release(touch);
+        Lift(touch);
         Land(kid.interactable);
         kid.SendMessage("OnCollisionStay", new Collision(floor));
         Engine.Run(.3f);
@@ -170,7 +170,7 @@ public class CoreHandlingTests : GameTest {
         var floor = Floor(height, layer);
         scene.Load().Play();
 
-        Release(Hold(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0))));
+        Lift(Grab(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0))));
         Land(kid.interactable);
         kid.SendMessage("OnCollisionStay", new Collision(floor));
 
@@ -185,11 +185,11 @@ public class CoreHandlingTests : GameTest {
         var floor = Floor(0, 14);
         scene.Load().Play();
 
-        var touch = Hold(ball.touchDetector, Over(new Vector3(1, 1, 0)));
+        var touch = Grab(ball.touchDetector, Over(new Vector3(1, 1, 0)));
         Assert.False(shadow.shadowTransform.activeSelf);
         ball.SendMessage("OnCollisionStay", new Collision(floor));
         Assert.False(shadow.shadowTransform.activeSelf);
-        Release(touch);
+        Lift(touch);
         ball.SendMessage("OnCollisionStay", new Collision(Floor(1, 0)));
         Assert.False(shadow.shadowTransform.activeSelf);
         Land(ball);
@@ -239,7 +239,7 @@ public class CoreHandlingTests : GameTest {
         var can = Prop("Can", Props, new Vector3(-1, .5f, 0), typeof(DisposableProperty));
         scene.Load().Play();
 
-        var touch = Hold(can.touchDetector, Over(bin.transform.position));
+        var touch = Grab(can.touchDetector, Over(bin.transform.position));
         Assert.True(Quaternion.Angle(Quaternion.Euler(bin.binCoverRotationOpened), bin.binCover.localRotation) < 1);
         ExecuteEvents.Execute(touch.pointerDrag, touch, ExecuteEvents.endDragHandler);
 
@@ -279,9 +279,9 @@ public class CoreHandlingTests : GameTest {
         paper.interactableType = InteractableType.ToiletPaper;
         scene.Load().Play();
 
-        var touch = Hold(paper.touchDetector, Over(toilet.transform.position), 30);
+        var touch = Grab(paper.touchDetector, Over(toilet.transform.position), 30);
         Assert.True(Quaternion.Angle(Quaternion.Euler(90, 0, 0), room.toiletTopView.localRotation) < 1);
-        Release(touch);
+        Lift(touch);
         Engine.Run(.6f);
 
         Assert.Contains(scene.sound.smokeBurst, Engine.playedClips);
@@ -347,15 +347,15 @@ public class CoreHandlingTests : GameTest {
         scene.Load().Play();
 
         var target = new Vector3(1, 1, 0);
-        var touch = Hold(taker.gameObject, Over(target));
+        var touch = Grab(taker.gameObject, Over(target));
         Assert.True(papers[1].isDragging && stack.activeSelf);
         Assert.True((ScreenPoint(papers[1].transform.position) - ScreenPoint(target)).magnitude < 3);
-        Release(touch);
-        touch = Hold(taker.gameObject, Over(target));
+        Lift(touch);
+        touch = Grab(taker.gameObject, Over(target));
         Assert.True(papers[0].isDragging);
         Assert.False(stack.activeSelf);
-        Release(touch);
-        Hold(taker.gameObject, Over(target));
+        Lift(touch);
+        Grab(taker.gameObject, Over(target));
 
         Assert.False(papers[0].isDragging || papers[1].isDragging);
     }
@@ -371,11 +371,11 @@ public class CoreHandlingTests : GameTest {
         shake.delayBetweenReps = .15f;
         scene.Load().Play();
 
-        var touch = Hold(rattle.touchDetector, Over(new Vector3(1, 1, 0)));
+        var touch = Grab(rattle.touchDetector, Over(new Vector3(1, 1, 0)));
         var source = scene.gameManager.GetComponents<AudioSource>().Single(s => s.clip == hum.clip);
         Assert.True(source.isPlaying && source.loop);
         Assert.Equal(3, Engine.playedClips.Count(c => c == shake.clip));
-        Release(touch);
+        Lift(touch);
         Engine.Run(2);
 
         Assert.False(source.isPlaying);
@@ -396,11 +396,11 @@ public class CoreHandlingTests : GameTest {
         wobble.endRotation = new Vector3(0, 0, 30);
         scene.Load().Play();
 
-        var touch = Hold(brush.touchDetector, Over(new Vector3(1, 1, 0)), 15);
+        var touch = Grab(brush.touchDetector, Over(new Vector3(1, 1, 0)), 15);
         Assert.InRange(head.localPosition.x, .001f, .2f);
         Assert.True(head.localRotation != Quaternion.identity);
         Assert.Equal(2, Engine.playedClips.Count(c => c == scrub.stepAudioClip));
-        Release(touch);
+        Lift(touch);
         Engine.Run(.5f);
 
         Assert.Equal(Vector3.zero, head.localPosition);
@@ -429,33 +429,6 @@ public class CoreHandlingTests : GameTest {
     // A TouchEvent that keeps every tap it is offered.
     class TakesTap : TouchEvent {
         public override bool OnTap(PointerEventData eventData = null) => true;
-    }
-
-    // Where the finger is when the game holds the dragged prop over a world point (6% of the screen above it).
-    static Vector2 Over(Vector3 world) => ScreenPoint(world) - new Vector2(0, Screen.height * .06f);
-
-    // Touches the object, begins a drag and moves the finger to a point, where it stays held.
-    static PointerEventData Hold(GameObject touched, Vector2 finger, int frames = 20) {
-        Assert.True(Touchable(touched));
-        var data = new PointerEventData(null) { position = ScreenPoint(touched.transform.position), dragging = true };
-        data.pointerDrag = data.pointerPress = ExecuteEvents.GetEventHandler<IDragHandler>(touched);
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
-        Move(data, finger, frames);
-        return data;
-    }
-
-    static void Move(PointerEventData data, Vector2 finger, int frames) {
-        for (int i = 0; i < frames; i++) {
-            data.delta = finger - data.position;
-            data.position = finger;
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-    }
-
-    static void Release(PointerEventData data) {
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
-        Engine.Step();
     }
 
     TrashBin Bin() {
