@@ -126,11 +126,11 @@ public class TownRoomTests : GameTest {
         Engine.Run(1.5f);
         Assert.Equal(Vector3.zero, bowl.kibbleView.localScale);
 
-        var hold = Hold(bag.GetComponent<Interactable>(), bowl.transform.position);
+        var hold = MainScene.Grab(bag.GetComponent<Interactable>().touchDetector, MainScene.Over(bowl.transform.position));
         Turned(bag.vetFoodView, 0, 0, -45);
         Assert.True(bag.kibblesParticles.activeSelf);
         Heard(S.bowlRefill);
-        ExecuteEvents.Execute(bag.gameObject, hold, ExecuteEvents.endDragHandler);
+        MainScene.Lift(hold);
         Engine.Run(2);
         Assert.Equal(Vector3.one, bowl.kibbleView.localScale);
         Assert.False(touch.enabled); // the dog eats again
@@ -225,10 +225,10 @@ public class TownRoomTests : GameTest {
         scene.Load().Play();
 
         MainScene.DragOver(pie.touchDetector, tray.dishStorage.transform.position);
-        var hold = Hold(tray.interactable, counter.transform.position);
+        var hold = MainScene.Grab(tray.interactable.touchDetector, MainScene.Over(counter.transform.position));
         Assert.Equal(31, pie.view.layer);
         Assert.False(tray.dishStorage.storageCollider.enabled || tray.drinkStorage.storageCollider.enabled || pie.touchDetector.activeSelf);
-        ExecuteEvents.Execute(tray.gameObject, hold, ExecuteEvents.endDragHandler);
+        MainScene.Lift(hold);
         Engine.Step();
 
         Assert.True(tray.gameObject.activeSelf && !tray.interactable.disposable.isAllowedToDispose);
@@ -554,17 +554,6 @@ public class TownRoomTests : GameTest {
     static void Heard(AudioClip clip) => Assert.Contains(clip, Engine.playedClips);
     static void Turned(Transform t, float x, float y, float z) => Assert.True(Quaternion.Angle(t.localRotation, Quaternion.Euler(x, y, z)) < 1, t.name);
 
-    /// <summary> Picks the prop up and holds it over a point without letting go (the drag stays open). </summary>
-    static PointerEventData Hold(Interactable prop, Vector3 over) {
-        var data = new PointerEventData(null) { position = MainScene.ScreenPoint(prop.transform.position), dragging = true };
-        ExecuteEvents.Execute(prop.gameObject, data, ExecuteEvents.beginDragHandler);
-        for (int i = 0; i < 20; i++) {
-            data.position = MainScene.ScreenPoint(over) - new Vector2(0, Screen.height * .06f);
-            ExecuteEvents.Execute(prop.gameObject, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-        return data;
-    }
 
     static void Put(Component c, Component at) => MainScene.DragOver(c.GetComponent<Interactable>().touchDetector, at.transform.position);
     static void TakeOff(Component seat) => MainScene.DragOver(seat.GetComponentInChildren<CharacterCaptorTouchDetector>().gameObject, new Vector3(-1.5f, .5f, 0));
