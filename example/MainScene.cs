@@ -314,30 +314,30 @@ public class MainScene {
     /// <summary> Drags from the touched object to a screen point: the finger moves over the first half of the
     /// frames and rests for the second half, one frame each, then lifts. </summary>
     public static PointerEventData DragToScreen(GameObject touched, Vector2 to, int frames = 30) {
-        var data = Grab(touched, ScreenPoint(touched.transform.position), 0);
-        if (data == null) return null;
-        var from = data.position;
-        for (int i = 1; i <= frames; i++) Hold(data, from + (to - from) * Mathf.Min(1, i / (frames * .5f)), 1);
-        Lift(data);
+        var data = Grab(touched, to, frames, true);
+        if (data != null) Lift(data);
         return data;
     }
 
-    /// <summary> Touches the object, begins a drag and holds the finger at a screen point for some frames, without
+    /// <summary> Touches the object, begins a drag and moves the finger to a screen point as Hold does, without
     /// lifting it; null when the object can't be touched. </summary>
-    public static PointerEventData Grab(GameObject touched, Vector2 finger, int frames = 20) {
+    public static PointerEventData Grab(GameObject touched, Vector2 finger, int frames = 20, bool glide = false) {
         if (!Touchable(touched)) return null;
         var data = Press(touched, ScreenPoint(touched.transform.position));
         data.dragging = true;
         ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
-        Hold(data, finger, frames);
+        Hold(data, finger, frames, glide);
         return data;
     }
 
-    /// <summary> Moves the held finger to a screen point and keeps it there: a drag event and a frame each frame. </summary>
-    public static void Hold(PointerEventData data, Vector2 finger, int frames = 20) {
-        for (int i = 0; i < frames; i++) {
-            data.delta = finger - data.position;
-            data.position = finger;
+    /// <summary> Puts the held finger on a screen point, or glides it there over the first half of the frames, and
+    /// rests there: a drag event and a frame each frame. </summary>
+    public static void Hold(PointerEventData data, Vector2 finger, int frames = 20, bool glide = false) {
+        var from = data.position;
+        for (int i = 1; i <= frames; i++) {
+            var p = glide ? from + (finger - from) * Mathf.Min(1, i / (frames * .5f)) : finger;
+            data.delta = p - data.position;
+            data.position = p;
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             Engine.Step();
         }

@@ -328,7 +328,7 @@ public class HospitalRoomTests : GameTest {
         flask.GetComponent<LabFlask>().flasketColor = 2;
         scene.Load().Play();
 
-        var hold = Hold(flask.touchDetector, mouth.transform.position);
+        var hold = MainScene.Grab(flask.touchDetector, MainScene.Over(mouth.transform.position), 30, true);
         Engine.Run(.2f);
         Assert.Equal(60, flask.view.transform.localEulerAngles.z, 1);
         Assert.Contains(scene.sound.liquidRefill, Engine.playedClips);
@@ -336,7 +336,7 @@ public class HospitalRoomTests : GameTest {
         Assert.Equal(new Color(1, .33f, .74f), beaker.steamParticles.main.startColor.color);
         Engine.Run(.6f);
         Assert.Equal(0, flask.view.transform.localEulerAngles.z, 1);
-        Lift(hold);
+        MainScene.Lift(hold);
     }
 
     [Theory]
@@ -514,17 +514,17 @@ public class HospitalRoomTests : GameTest {
         scene.Load().Play();
         if (age != CharacterAge.Undefined) Drop(patient, bed);
 
-        var hold = Hold(probe.touchDetector, new Vector3(-1, .5f, 0));
+        var hold = MainScene.Grab(probe.touchDetector, MainScene.Over(new Vector3(-1, .5f, 0)), 30, true);
         Assert.Equal(new[] { "noCharacterScreen" }, Shown(scanner));
         Assert.True(scanner.screenParticles.isPlaying);
         Assert.True(scanner.transducerParticles.isPlaying);
 
-        Move(hold, scanner.transform.position);
+        MainScene.Hold(hold, MainScene.Over(scanner.transform.position), 30, true);
         Assert.Equal(new[] { screen }, Shown(scanner));
         Engine.Run(1.5f);
         Assert.Equal(new[] { screen }, Shown(scanner));
 
-        Lift(hold);
+        MainScene.Lift(hold);
         Assert.Empty(Shown(scanner));
         Assert.False(scanner.screenParticles.isPlaying);
     }
@@ -558,34 +558,6 @@ public class HospitalRoomTests : GameTest {
 
     static void TakeOff(CharacterCaptor seat) =>
         MainScene.DragOver(seat.GetComponentInChildren<CharacterCaptorTouchDetector>().gameObject, new Vector3(-1.5f, .5f, 0));
-
-    /// <summary> Begins dragging the touched object and carries it over a world point without lifting the finger. </summary>
-    static PointerEventData Hold(GameObject touched, Vector3 world) {
-        var from = MainScene.ScreenPoint(touched.transform.position);
-        var data = new PointerEventData(null) { position = from, pressPosition = from, dragging = true };
-        data.pointerDrag = data.pointerPress = ExecuteEvents.GetEventHandler<IDragHandler>(touched);
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
-        Move(data, world);
-        return data;
-    }
-
-    /// <summary> Moves the held finger over the world point, then rests there, as DragOver does. </summary>
-    static void Move(PointerEventData data, Vector3 world) {
-        var from = data.position;
-        var to = MainScene.ScreenPoint(world) - new Vector2(0, Screen.height * .06f);
-        for (int i = 1; i <= 30; i++) {
-            var p = from + (to - from) * Mathf.Min(1, i / 15f);
-            data.delta = p - data.position;
-            data.position = p;
-            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
-            Engine.Step();
-        }
-    }
-
-    static void Lift(PointerEventData data) {
-        ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
-        Engine.Step();
-    }
 
     static void AssertRotation(Vector3 euler, Transform t) => Assert.True(Quaternion.Angle(Quaternion.Euler(euler), t.localRotation) < .5f);
 
