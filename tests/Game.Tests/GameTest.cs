@@ -28,4 +28,12 @@ public abstract class GameTest : IDisposable {
         for (int i = 0; i < count; i++) MainScene.Node(name + i, group, new Vector3(i * .3f, 0, 0));
         return group;
     }
+
+    protected bool Playing(AudioClip clip) => scene.gameManager.GetComponents<AudioSource>().Any(s => s.clip == clip && s.isPlaying);
+
+    protected static LogicLockerCollider Locker(GameObject g) {
+        var locker = g.AddComponent<LogicLockerCollider>();
+        locker.targetCollider = MainScene.Box(g, Vector3.one);
+        return locker;
+    }
 }

@@ -331,12 +331,6 @@ public class NavigationTests : GameTest {
         return e;
     }
 
-    static LogicLockerCollider Locker(GameObject g) {
-        var locker = g.AddComponent<LogicLockerCollider>();
-        locker.targetCollider = MainScene.Box(g, Vector3.one);
-        return locker;
-    }
-
     ReceiverStorage Shelf(string name) {
         var shelf = MainScene.Receiver<ReceiverStorage>(name, scene.lobby.transform, new Vector3(-2, 1, 1), Vector3.one);
         shelf.destinationSmall = Slots(shelf.transform, "Small", 1);

@@ -335,5 +335,4 @@ public class TapPropTests : GameTest {
     static GameObject Child(Component c, string name) => MainScene.Node(name, c.transform);
     static string Shown(GameObject[] all) => string.Join(" ", all.Where(g => g.activeSelf).Select(g => g.name));
     static bool Near(Quaternion a, Quaternion b) => Quaternion.Angle(a, b) < .5f;
-    bool Playing(AudioClip clip) => scene.gameManager.GetComponents<AudioSource>().Any(s => s.clip == clip && s.isPlaying);
 }
