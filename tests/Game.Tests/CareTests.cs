@@ -368,7 +368,6 @@ public class CareTests : GameTest {
 
     // ---------- Helpers
 
-    Transform Props => scene.lobby.transform.Find("Interactables");
 
     CharacterProperty Man(CharacterAge age = CharacterAge.Adult, CharacterSpecies species = CharacterSpecies.Human) {
         var man = MainScene.Character("Man", Props, new Vector3(.5f, 0, 0), age, CharacterGender.Male, species);

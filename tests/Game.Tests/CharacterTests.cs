@@ -403,8 +403,6 @@ public class CharacterTests : GameTest {
 
     // ---------- Helpers
 
-    Transform Room => scene.lobby.transform;
-    Transform Props => Room.Find("Interactables");
 
     CharacterProperty Kid(CharacterAge age = CharacterAge.Kid, CharacterGender gender = CharacterGender.Male, CharacterSpecies species = CharacterSpecies.Human) =>
         MainScene.Character("Kid", Props, new Vector3(-1.5f, 0, 1), age, gender, species);

@@ -5,8 +5,6 @@ using Xunit;
 using static MainScene;
 
 public class CoreHandlingTests : GameTest {
-    Transform Props => scene.lobby.transform.Find("Interactables");
-
     [Fact]
     public void DraggedPropFollowsTheFingerOnTopAndSettlesOnDrop() {
         var ball = Prop("Ball", Props, new Vector3(-1, .5f, 0));

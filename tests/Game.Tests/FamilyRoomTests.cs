@@ -216,8 +216,6 @@ public class FamilyRoomTests : GameTest {
 
     // ---------- Helpers
 
-    Transform Room => scene.lobby.transform;
-    Transform Props => Room.Find("Interactables");
 
     CharacterProperty Woman() {
         var c = Character("Ann", Props, Aside, CharacterAge.Adult, CharacterGender.Female);

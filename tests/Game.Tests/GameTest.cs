@@ -23,6 +23,10 @@ public abstract class GameTest : IDisposable {
         Assert.Empty(errors);
     }
 
+    /// <summary> The lobby, the room the game opens in, and its group of loose props. </summary>
+    protected Transform Room => scene.lobby.transform;
+    protected Transform Props => Room.Find("Interactables");
+
     protected static Transform Slots(Transform parent, string name, int count) {
         var group = MainScene.Node(name, parent).transform;
         for (int i = 0; i < count; i++) MainScene.Node(name + i, group, new Vector3(i * .3f, 0, 0));

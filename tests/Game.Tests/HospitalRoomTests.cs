@@ -531,7 +531,6 @@ public class HospitalRoomTests : GameTest {
 
     // ---------- Helpers
 
-    Transform Props => scene.lobby.transform.Find("Interactables");
 
     CharacterProperty Patient(CharacterAge age, CharacterGender gender = CharacterGender.Male, CharacterSpecies species = CharacterSpecies.Human) =>
         MainScene.Character("Patient", Props, new Vector3(-1.5f, 0, 0), age, gender, species);

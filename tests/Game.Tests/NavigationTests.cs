@@ -92,7 +92,7 @@ public class NavigationTests : GameTest {
         ramp.verticalPositionOnMin = 6;
         ramp.maxCameraHorizontalPosition = 2;
         ramp.verticalPositionOnMax = 5;
-        var box = MainScene.Prop("Box", Props(scene.lobby), new Vector3(0, .5f, 0));
+        var box = MainScene.Prop("Box", PropsOf(scene.lobby), new Vector3(0, .5f, 0));
         scene.Load().Play();
 
         MainScene.DragToScreen(box.touchDetector, new Vector2(20, 540), 150);
@@ -158,7 +158,7 @@ public class NavigationTests : GameTest {
         var (ward, door) = Ward();
         scene.ui.freeLocations = new[] { ward };
         var spot = Transfer(door);
-        var chair = MainScene.Prop("Wheelchair", Props(scene.lobby), new Vector3(-1, .5f, 0));
+        var chair = MainScene.Prop("Wheelchair", PropsOf(scene.lobby), new Vector3(-1, .5f, 0));
         var seat = MainScene.Seat("ChairSeat", chair.transform, Vector3.zero, CharacterState.Seated, CharacterAge.Adult);
         chair.gameObject.AddComponent<AllowInteractableTransfer>().characterCaptor = seat;
         var ann = Resident(seat);
@@ -303,11 +303,11 @@ public class NavigationTests : GameTest {
         return button;
     }
 
-    static Transform Props(LocationNavigationController room) => room.transform.Find("Interactables");
+    static Transform PropsOf(LocationNavigationController room) => room.transform.Find("Interactables");
 
     /// <summary> An adult who belongs to the lobby, seated in the captor if one is given. </summary>
     CharacterProperty Resident(CharacterCaptor captor = null) {
-        var c = MainScene.Character("Ann", Props(scene.lobby), new Vector3(-1, .5f, -1), CharacterAge.Adult);
+        var c = MainScene.Character("Ann", PropsOf(scene.lobby), new Vector3(-1, .5f, -1), CharacterAge.Adult);
         c.characterLocation = scene.lobby;
         c.characterCaptor = captor;
         return c;
@@ -339,7 +339,7 @@ public class NavigationTests : GameTest {
 
     /// <summary> A small storable that goes to the given group when disposed. </summary>
     Interactable Disposable(string name, Transform disposedGroup) {
-        var item = MainScene.Prop(name, Props(scene.lobby), new Vector3(1, .5f, -1),
+        var item = MainScene.Prop(name, PropsOf(scene.lobby), new Vector3(1, .5f, -1),
             typeof(StorableProperty), typeof(DisposableProperty), typeof(SetParentOnDisposeEvent));
         item.GetComponent<StorableProperty>().size = StorableSize.Small;
         item.GetComponent<SetParentOnDisposeEvent>().parent = disposedGroup;

@@ -7,7 +7,7 @@ using Xunit;
 public class StartTests : GameTest {
     [Fact] // B-J46
     public void TouchWorksOnlyWhilePlayingAndGoingBackToTitleCancelsDrag() {
-        var toy = MainScene.Prop("Toy", scene.lobby.transform.Find("Interactables"), new Vector3(-1, .5f, 0));
+        var toy = MainScene.Prop("Toy", Props, new Vector3(-1, .5f, 0));
         scene.Load();
         Assert.Equal(GameState.GameTitle, GameManager.instance.gameState);
         Assert.False(scene.game.touchRaycaster.enabled);

@@ -8,7 +8,7 @@ public class StorageTests : GameTest {
         shelf.destinationSmall = Slots(shelf.transform, "Small", 2);
         shelf.destinationMedium = Slots(shelf.transform, "Medium", 1);
         shelf.onStoredInteractableClip = MainScene.Clip("Stored");
-        var book = MainScene.Prop("Book", scene.lobby.transform.Find("Interactables"), new Vector3(-1, .5f, 0), typeof(StorableProperty));
+        var book = MainScene.Prop("Book", Props, new Vector3(-1, .5f, 0), typeof(StorableProperty));
         book.GetComponent<StorableProperty>().size = StorableSize.Small;
         scene.Load().Play();
 
@@ -103,7 +103,7 @@ public class StorageTests : GameTest {
     }
 
     StorableProperty Book(string name, StorableSize size) {
-        var book = MainScene.Prop(name, scene.lobby.transform.Find("Interactables"), new Vector3(-1, .5f, 0), typeof(StorableProperty));
+        var book = MainScene.Prop(name, Props, new Vector3(-1, .5f, 0), typeof(StorableProperty));
         book.GetComponent<StorableProperty>().size = size;
         return book.GetComponent<StorableProperty>();
     }

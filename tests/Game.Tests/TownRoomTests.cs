@@ -420,8 +420,6 @@ public class TownRoomTests : GameTest {
 
     /// <summary> A receiver T on the desk at (1.5, 1, 1). </summary>
     T Desk<T>() where T : Component => MainScene.Receiver<T>(typeof(T).Name, Room, new Vector3(1.5f, 1, 1), Vector3.one);
-    Transform Room => scene.lobby.transform;
-    Transform Props => Room.Find("Interactables");
     Transform Node(string name, Vector3 at = default) => MainScene.Node(name, Room, at).transform;
     GameObject Obj(string name) => MainScene.Node(name, Room);
 
