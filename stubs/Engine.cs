@@ -13,7 +13,7 @@ namespace UnityEngine {
         internal class Invocation {
             public MonoBehaviour owner;
             public string method;
-            public float due, repeat;
+            public float due;
         }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -29,7 +29,6 @@ namespace UnityEngine {
         /// <summary> Exceptions thrown by the game's messages and coroutines (Unity logs them and goes on). </summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
 
-        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 
         /// <summary> Runs one frame of dt seconds: pending Starts, fixed steps with physics, Update, coroutines,
         /// invokes, tweens, LateUpdate, end-of-frame coroutines, then the objects destroyed during the frame. </summary>
@@ -48,7 +47,7 @@ namespace UnityEngine {
             Broadcast("Update");
             RunCoroutines(false);
             foreach (var i in invokes.Where(i => i.due <= Time.time + 1e-5f).ToList()) {
-                if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (i.owner) Call(i.owner, i.method);
             }
             DG.Tweening.Core.TweenManager.Update(dt);

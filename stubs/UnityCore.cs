@@ -31,7 +31,6 @@ namespace UnityEngine {
             if (!obj) return;
             if (t > 0) Engine.DestroyLater(obj, Time.time + t); else Engine.destroyQueue.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -39,8 +38,6 @@ namespace UnityEngine {
                 .SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
 
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
@@ -61,7 +58,6 @@ namespace UnityEngine {
         public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value) {
             if (value == m_activeSelf) return;
@@ -96,7 +92,6 @@ namespace UnityEngine {
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
@@ -118,12 +113,9 @@ namespace UnityEngine {
         }
 
         /// <summary> Calls the named method, public or private, on every MonoBehaviour of this object, as Unity does. </summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+        public void SendMessage(string methodName, object value = null) {
             foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) Engine.Call(mb, methodName, value);
         }
-
-        public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
     }
 
     public class Component : Object {
@@ -133,14 +125,12 @@ namespace UnityEngine {
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObject.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Transform : Component, IEnumerable {
@@ -172,7 +162,7 @@ namespace UnityEngine {
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale;
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
@@ -184,29 +174,14 @@ namespace UnityEngine {
             var q = Quaternion.Inverse(m_localRotation) * ((m_parent != null ? m_parent.InverseTransformPoint(p) : p) - m_localPosition);
             return new Vector3(q.x / m_localScale.x, q.y / m_localScale.y, q.z / m_localScale.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo) {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_localRotation = m_localRotation * q; else rotation = q * rotation;
-        }
+        /// <summary> Moves along the transform's own axes, as Unity's default Space.Self does. </summary>
+        public void Translate(Vector3 translation) => position += rotation * translation;
+        public void Rotate(Vector3 eulers) => m_localRotation = m_localRotation * Quaternion.Euler(eulers);
 
         public Transform parent { get => m_parent; set => SetParent(value); }
         public Transform root => m_parent != null ? m_parent.root : this;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => m_parent != null ? m_parent.children.IndexOf(this) : 0;
-        public void SetSiblingIndex(int index) {
-            if (m_parent == null) return;
-            m_parent.children.Remove(this);
-            m_parent.children.Insert(Mathf.Clamp(index, 0, m_parent.children.Count), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public bool IsChildOf(Transform p) => this == p || (m_parent != null && m_parent.IsChildOf(p));
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -240,7 +215,6 @@ namespace UnityEngine {
     }
 
     public class RectTransform : Transform {
-        public Vector2 sizeDelta;
         public Vector2 anchoredPosition {
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
@@ -273,16 +247,11 @@ namespace UnityEngine {
         public void StopCoroutine(IEnumerator routine) {
             foreach (var c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true;
         }
-        public void StopAllCoroutines() {
-            foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
-        }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+        public void Invoke(string methodName, float time) =>
+            Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     public class ScriptableObject : Object {
@@ -367,7 +336,7 @@ namespace UnityEngine {
     public static class Time {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = .02f;
+        public static float fixedDeltaTime { get; } = .02f;
         public static float timeSinceLevelLoad => time;
         public static int frameCount { get; internal set; }
     }

@@ -69,15 +69,9 @@ namespace UnityEngine {
         public bool isPlaying => playing;
         public MainModule main => new MainModule(this);
 
-        public void Play() => Play(true);
-        public void Play(bool withChildren) => Each(withChildren, p => p.playing = true);
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) => Each(withChildren, p => p.playing = false);
-
-        void Each(bool withChildren, Action<ParticleSystem> action) {
-            if (!withChildren) { action(this); return; }
-            foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) action(p);
-        }
+        /// <summary> Plays this system and the ones under it, as Unity's Play() does. </summary>
+        public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = true; }
+        public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
 
         public struct MainModule {
             readonly ParticleSystem system;

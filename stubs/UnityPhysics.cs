@@ -48,26 +48,19 @@ namespace UnityEngine {
         public GameObject gameObject => collider.gameObject;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1;
         public void WakeUp() { }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-            if (isKinematic) return;
-            float scale = mode == ForceMode.Force ? Time.fixedDeltaTime / mass : mode == ForceMode.Acceleration ? Time.fixedDeltaTime
-                : mode == ForceMode.Impulse ? 1 / mass : 1;
-            velocity += force * scale;
+        /// <summary> A force over one physics step on a body of unit mass (Unity's default ForceMode.Force). </summary>
+        public void AddForce(Vector3 force) {
+            if (!isKinematic) velocity += force * Time.fixedDeltaTime;
         }
     }
 
     public static class Physics {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
         internal static void Simulate(float dt) {
             foreach (var g in Engine.objects.ToList()) {
                 foreach (var c in g.components)
@@ -106,11 +99,6 @@ namespace UnityEngine {
             }
             t = near;
             return true;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-            hitInfo = Cast(ray, 0, maxDistance, layerMask).FirstOrDefault();
-            return hitInfo.collider != null;
         }
 
         public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance, int layerMask) {

@@ -72,12 +72,6 @@ namespace UnityEngine.EventSystems {
                 if (Handlers<T>(t.gameObject).Any()) return t.gameObject;
             return null;
         }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler {
-            var handler = GetEventHandler<T>(root);
-            Execute(handler, eventData, callbackFunction);
-            return handler;
-        }
     }
 }
 
