@@ -28,8 +28,8 @@ public static class Program {
 
         int heard = 0;
         void Report(string what) {
-            Console.WriteLine($"{Time.time,5:F2}s  {what}");
             for (; heard < Engine.playedClips.Count; heard++) Console.WriteLine($"         plays {Engine.playedClips[heard].name}");
+            Console.WriteLine($"{Time.time,5:F2}s  {what}");
         }
 
         scene.Load();
@@ -44,6 +44,6 @@ public static class Program {
         Report("dragged the toy to the shelf: it is " + (toy.storable.isStored ? "stored in " + toy.transform.parent.name : "on the floor at " + toy.transform.position));
         MainScene.DragOver(chair.GetComponentInChildren<CharacterCaptorTouchDetector>().gameObject, new Vector3(-1.5f, .5f, 0));
         Report("dragged the kid off the chair: it is " + (kid.characterCaptor ? "still seated" : kid.stateController.characterState + " at " + kid.transform.position));
-        foreach (var e in Engine.exceptions) Console.WriteLine("error: " + e.Message);
+        Report(Engine.exceptions.Count + " errors");
     }
 }
