@@ -184,10 +184,12 @@ public class MainScene {
         return component;
     }
 
-    /// <summary> A room: its LocationNavigationController with the "Interactables" group its props go in. </summary>
+    /// <summary> A room: its LocationNavigationController with the "Interactables" group its props go in, and its
+    /// floor, a surface (layer 14) whose top is at the room's height. </summary>
     public LocationNavigationController Location(string name, Vector3 position) {
         var location = Add<LocationNavigationController>(root.transform, name, position);
         Node("Interactables", location.transform);
+        Box(Node("Floor", location.transform, default, 14), new Vector3(20, 10, 20)).center = new Vector3(0, -5, 0);
         location.locationCameraPosition = camera.transform.localPosition + position;
         location.locationCameraRotation = new Vector3(22, 0, 0);
         location.visibleLocations = new LocationNavigationController[0];

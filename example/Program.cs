@@ -43,7 +43,8 @@ public static class Program {
         MainScene.DragOver(toy.touchDetector, shelf.transform.position);
         Report("dragged the toy to the shelf: it is " + (toy.storable.isStored ? "stored in " + toy.transform.parent.name : "on the floor at " + toy.transform.position));
         MainScene.DragOver(chair.GetComponentInChildren<CharacterCaptorTouchDetector>().gameObject, new Vector3(-1.5f, .5f, 0));
-        Report("dragged the kid off the chair: it is " + (kid.characterCaptor ? "still seated" : kid.stateController.characterState + " at " + kid.transform.position));
+        Engine.Run(1);
+        Report("dragged the kid off the chair: it is " + (kid.characterCaptor ? "still seated" : kid.stateController.characterState + ", resting at " + kid.transform.position));
         Report(Engine.exceptions.Count + " errors");
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): physics in its plainest working form (box colliders with world
-// bounds, ray and sphere casts by layer mask, rigidbodies moved by their velocity; no gravity or contacts) and a
-// perspective camera. Collision messages are sent by the host with SendMessage where a job needs them.
+// bounds, ray and sphere casts by layer mask; rigidbodies moved by their velocity, falling with gravity onto the
+// surface layer's colliders, where they rest and get OnCollisionStay; OnTriggerEnter when a body's collider begins
+// to overlap a trigger; no other contacts) and a perspective camera.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +52,12 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
+        bool m_isKinematic;
+        /// <summary> A kinematic body is moved only by its transform: making it kinematic stops it. </summary>
+        public bool isKinematic {
+            get => m_isKinematic;
+            set { m_isKinematic = value; if (value) velocity = angularVelocity = Vector3.zero; }
+        }
         public bool useGravity { get; set; } = true;
         public void WakeUp() { }
         /// <summary> A force over one physics step on a body of unit mass (Unity's default ForceMode.Force). </summary>
@@ -61,12 +67,52 @@ namespace UnityEngine {
     }
 
     public static class Physics {
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const int surfaceLayer = 14;
+        static HashSet<(Collider body, Collider trigger)> overlaps = new HashSet<(Collider, Collider)>();
+
         internal static void Simulate(float dt) {
-            foreach (var g in Engine.objects.ToList()) {
-                foreach (var c in g.components)
-                    if (c is Rigidbody body && !body.isKinematic && body.velocity != Vector3.zero && g.activeInHierarchy) g.transform.position += body.velocity * dt;
+            var colliders = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            var surfaces = colliders.Where(c => c.gameObject.layer == surfaceLayer).ToList();
+            var triggers = colliders.Where(c => c.isTrigger).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) {
+                if (!body.isKinematic) {
+                    float fromY = body.transform.position.y;
+                    if (body.useGravity) body.velocity += gravity * dt;
+                    if (body.velocity != Vector3.zero) body.transform.position += body.velocity * dt;
+                    if (body.useGravity) Land(body, fromY, surfaces);
+                }
+                foreach (var c in body.GetComponentsInChildren<Collider>().Where(c => c.enabled && c.GetComponentInParent<Rigidbody>() == body))
+                    foreach (var t in triggers)
+                        if (!t.transform.IsChildOf(body.transform) && Overlap(c.bounds, t.bounds)) now.Add((c, t));
             }
+            foreach (var (c, t) in now.Except(overlaps).ToList()) {
+                c.GetComponentInParent<Rigidbody>().SendMessage("OnTriggerEnter", t);
+                t.SendMessage("OnTriggerEnter", c);
+            }
+            overlaps = now;
         }
+
+        /// <summary> A falling body that reaches the top of the highest surface collider under it rests there and
+        /// is told so each step, as Unity sends OnCollisionStay. </summary>
+        static void Land(Rigidbody body, float fromY, List<Collider> surfaces) {
+            var p = body.transform.position;
+            Collider ground = null;
+            float top = float.MinValue;
+            foreach (var s in surfaces) {
+                var (min, max) = s.bounds;
+                if (p.x >= min.x && p.x <= max.x && p.z >= min.z && p.z <= max.z && min.y <= fromY && max.y > top
+                    && !s.transform.IsChildOf(body.transform)) { ground = s; top = max.y; }
+            }
+            if (ground == null || p.y > top) return;
+            body.transform.position = new Vector3(p.x, top, p.z);
+            body.velocity = Vector3.zero;
+            body.SendMessage("OnCollisionStay", new Collision(ground));
+        }
+
+        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
+            a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
 
         /// <summary> Hits of a sphere of the given radius swept along the ray, nearest first. </summary>
         static IEnumerable<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask) {

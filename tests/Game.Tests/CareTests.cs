@@ -312,6 +312,8 @@ public class CareTests : GameTest {
         Assert.False(pill.gameObject.activeSelf);
         Assert.True(virus.gameObject.activeSelf);
         Assert.Equal(Props, virus.transform.parent);
+        Engine.Run(1);
+        Assert.True(virus.transform.position.y == 0 && virus.GetComponent<Rigidbody>().velocity == Vector3.zero);
     }
 
     [Theory]
@@ -342,7 +344,7 @@ public class CareTests : GameTest {
         healer.rightDoor = MainScene.Node("RightDoor", holder).transform;
         healer.healerOn = MainScene.Node("HealerOn", holder);
         healer.healerParticles = MainScene.Add<ParticleSystem>(holder, "HealerParticles");
-        healer.virusReleasePosition = MainScene.Node("Outlet", holder, new Vector3(.5f, 0, -.5f)).transform;
+        healer.virusReleasePosition = MainScene.Node("Outlet", holder, new Vector3(.5f, -.5f, -.5f)).transform;
         var podTouch = pod.transform.Find("TouchDetector");
         healer.touchDetectorLogicLocker = podTouch.gameObject.AddComponent<LogicLockerCollider>();
         healer.touchDetectorLogicLocker.targetCollider = podTouch.GetComponent<Collider>();

@@ -71,8 +71,8 @@ public class CharacterTests : GameTest {
     public void ItemsFallOutOfTheHandsWhenSeated() {
         var seat = Chair();
         var drop = seat.gameObject.AddComponent<ReleaseWearableWhenCapturedEvent>();
-        drop.leftHandReleasePosition = MainScene.Node("DropL", Room, new Vector3(1, .2f, 0)).transform;
-        drop.rightHandReleasePosition = MainScene.Node("DropR", Room, new Vector3(2, .2f, 0)).transform;
+        drop.leftHandReleasePosition = MainScene.Node("DropL", Room, new Vector3(1, 0, 0)).transform;
+        drop.rightHandReleasePosition = MainScene.Node("DropR", Room, new Vector3(2, 0, 0)).transform;
         var kid = Kid();
         var toys = Holds(kid, Item("ToyL", CharacterBodyPart.LeftArm), Item("ToyR", CharacterBodyPart.RightArm));
         scene.Load().Play();

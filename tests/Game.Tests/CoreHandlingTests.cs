@@ -18,8 +18,9 @@ public class CoreHandlingTests : GameTest {
         Assert.Equal(1.3f, ball.view.transform.localScale.x, 2);
         Assert.False(ball.interactableRigidbody.useGravity);
         Lift(touch);
-        Engine.Run(.3f);
+        Engine.Run(.6f);
 
+        Assert.True(ball.transform.position.y == 0 && ball.interactableRigidbody.velocity == Vector3.zero);
         Assert.Equal(0, ball.view.layer);
         Assert.Equal(Vector3.one, ball.view.transform.localScale);
         Assert.True(ball.interactableRigidbody.useGravity);
@@ -139,39 +140,33 @@ public class CoreHandlingTests : GameTest {
         kid.characterLocation = scene.lobby;
         var shadow = kid.gameObject.AddComponent<CharacterShadowController>();
         shadow.shadowTransform = Node("Shadow", kid.transform);
-        var floor = Floor(0, 14);
         scene.Load().Play();
-        kid.SendMessage("OnCollisionStay", new Collision(floor));
         Assert.True(shadow.shadowTransform.activeSelf);
 
         var touch = Grab(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0)));
-        kid.SendMessage("OnCollisionStay", new Collision(floor));
         Assert.False(shadow.shadowTransform.activeSelf);
         Lift(touch);
-        Land(kid.interactable);
-        kid.SendMessage("OnCollisionStay", new Collision(floor));
-        Engine.Run(.3f);
+        Engine.Run(.8f);
 
         Assert.True(shadow.shadowTransform.activeSelf);
         Assert.Equal(Vector3.one, shadow.shadowTransform.transform.localScale);
     }
 
     [Theory]
-    [InlineData(0, 0, true)]     // not a surface
-    [InlineData(14, .3f, true)]  // a surface at another height
-    [InlineData(14, 0, false)]   // a character that belongs to no room
-    public void CharacterShadowStaysHiddenOffItsGround(int layer, float height, bool inRoom) {
+    [InlineData(true, true)]    // a surface whose top is not at its height: a table
+    [InlineData(false, false)]  // a character that belongs to no room
+    public void CharacterShadowStaysHiddenOffItsGround(bool onTable, bool inRoom) {
         var kid = Character("Kid", Props, new Vector3(0, .5f, 0), CharacterAge.Kid);
         if (inRoom) kid.characterLocation = scene.lobby;
         var shadow = kid.gameObject.AddComponent<CharacterShadowController>();
         shadow.shadowTransform = Node("Shadow", kid.transform);
-        var floor = Floor(height, layer);
+        if (onTable) Box(Node("Table", scene.lobby.transform, new Vector3(1, .3f, 0), 14), new Vector3(1, .6f, 4));
         scene.Load().Play();
 
         Lift(Grab(kid.interactable.touchDetector, Over(new Vector3(1, 1, 0))));
-        Land(kid.interactable);
-        kid.SendMessage("OnCollisionStay", new Collision(floor));
+        Engine.Run(.6f);
 
+        Assert.Equal(onTable ? .6f : 0, kid.transform.position.y, 3);
         Assert.False(shadow.shadowTransform.activeSelf);
     }
 
@@ -180,18 +175,14 @@ public class CoreHandlingTests : GameTest {
         var ball = Prop("Ball", Props, new Vector3(0, .5f, 0), typeof(ObjectShadowController));
         var shadow = ball.GetComponent<ObjectShadowController>();
         shadow.shadowTransform = Node("Shadow", ball.transform);
-        var floor = Floor(0, 14);
         scene.Load().Play();
+        Assert.True(shadow.shadowTransform.activeSelf);
 
         var touch = Grab(ball.touchDetector, Over(new Vector3(1, 1, 0)));
         Assert.False(shadow.shadowTransform.activeSelf);
-        ball.SendMessage("OnCollisionStay", new Collision(floor));
-        Assert.False(shadow.shadowTransform.activeSelf);
         Lift(touch);
-        ball.SendMessage("OnCollisionStay", new Collision(Floor(1, 0)));
         Assert.False(shadow.shadowTransform.activeSelf);
-        Land(ball);
-        ball.SendMessage("OnCollisionStay", new Collision(floor));
+        Engine.Run(.6f);
 
         Assert.True(shadow.shadowTransform.activeSelf);
     }
@@ -291,7 +282,7 @@ public class CoreHandlingTests : GameTest {
 
     [Fact]
     public void DisposedCupRespawnsFullAtItsStartWithSmoke() {
-        var start = new Vector3(-1, .5f, 0);
+        var start = new Vector3(-1, 0, 0);
         var cup = Prop("Cup", Props, start, typeof(DisposableProperty), typeof(RespawnAfterDisposed),
             typeof(SmokeParticlesAfterDisposeEvent), typeof(DrinkableProperty), typeof(SwitchViewOnDrinkDepleted));
         var drink = cup.GetComponent<DrinkableProperty>();
@@ -436,15 +427,6 @@ public class CoreHandlingTests : GameTest {
         bin.binView = Node("BinView", bin.transform).transform;
         bin.onDisposeClip = Clip("Trash");
         return bin;
-    }
-
-    Collider Floor(float height, int layer) =>
-        Box(Node("Floor", scene.lobby.transform, new Vector3(0, height, 0), layer), new Vector3(20, .1f, 20));
-
-    // What gravity would do: the dropped prop comes to rest on the floor (y = 0).
-    static void Land(Interactable prop) {
-        prop.interactableRigidbody.velocity = Vector3.zero;
-        prop.transform.position = new Vector3(prop.transform.position.x, 0, prop.transform.position.z);
     }
 
     (Collider, LogicLockerCollider) Door() {

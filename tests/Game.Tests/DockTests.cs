@@ -74,6 +74,8 @@ public class DockTests : GameTest {
         Assert.Equal((scene.lobby, scene.lobby.transform), (kid.characterLocation, kid.transform.parent));
         Assert.False(kid.isCharacterInDock || slots[0].gameObject.activeSelf);
         Assert.Equal(0, slots[1].transform.localPosition.x, 3);
+        Engine.Run(2);
+        Assert.True(kid.transform.position.y == 0 && kid.interactable.interactableRigidbody.velocity == Vector3.zero);
     }
 
     [Fact]
@@ -97,6 +99,8 @@ public class DockTests : GameTest {
         Assert.Equal((kid.selectionButton.view, 0f), (kid.transform.parent, kid.selectionButton.view.localPosition.y));
         Assert.False(kid.interactable.touchDetector.activeSelf || kid.interactable.surfaceCollider.enabled);
         Assert.DoesNotContain(kid, scene.lobby.locationCharacters);
+        Engine.Run(3);
+        Assert.Equal(new Vector3(0, -.7f, 0), kid.transform.localPosition);
     }
 
     [Theory]

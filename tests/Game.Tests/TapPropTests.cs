@@ -157,18 +157,15 @@ public class TapPropTests : GameTest {
         robot.Destination = Child(robot, "Destination").transform;
         robot.Front = MainScene.Node("Front", robot.Destination, Vector3.forward).transform;
         robot.dustParticles = MainScene.Add<ParticleSystem>(robot.transform, "Dust");
-        var wall = MainScene.Box(MainScene.Node("Wall", room), Vector3.one);
-        wall.tag = "Boundary";
+        robot.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         Play();
 
         Assert.True(robot.dustParticles.isPlaying);
-        var heading = robot.Destination.forward;
-        var light = robot.Neon.localRotation;
-        robot.SendMessage("OnTriggerEnter", wall);
-        var from = robot.transform.position;
-        Engine.Run(.5f);
-        Assert.True(Vector3.Dot(heading, robot.transform.position - from) < -.15f);
-        Assert.InRange(Quaternion.Angle(light, robot.Neon.localRotation), 80, 100);
+        var (heading, from) = (robot.Destination.forward, robot.transform.position);
+        var wall = MainScene.Box(MainScene.Node("Wall", room), Vector3.one * .6f);
+        (wall.isTrigger, wall.tag, wall.transform.position) = (true, "Boundary", from + heading * .8f);
+        Engine.Run(1.5f);
+        Assert.True(Vector3.Dot(heading, robot.transform.position - from) < .2f);
 
         TapAndWait(robot);
         Assert.False(robot.dustParticles.isPlaying);

@@ -235,7 +235,7 @@ public class TownRoomTests : GameTest {
         Assert.Equal(0, pie.view.layer);
         Assert.True(tray.dishStorage.storageCollider.enabled && pie.touchDetector.activeSelf);
         Assert.True(Vector3.Distance(tray.transform.position, new Vector3(-1, .5f, 0)) > 1);
-        Assert.Equal(tray.dishStorage.transform.position, pie.transform.position);
+        Assert.True(pie.transform.IsChildOf(tray.transform));
     }
 
     // ---------- Bank and shop
