@@ -21,9 +21,12 @@ public class MainScene {
     public GameDelegate game;
     public GameTitleController title;
     public Button playButton;
+    public Button buyButton;
+    public Button closeButton;
     public SceneNavigationController navigation;
     public LocationNavigationController lobby;
     public CharacterSelectionDock dock;
+    public CharacterSelectionDetector[] dockAreas;
     public BuyFullVersionController buyScreen;
 
     public MainScene() {
@@ -67,6 +70,10 @@ public class MainScene {
         buyScreen.buyButtonText = Ui(buyScreen.fullVersionScreenGroup, "BuyButton").gameObject.AddComponent<Text>();
         buyScreen.screenshotsGroup1 = Ui(buyScreen.fullVersionScreenGroup, "Screenshots1");
         buyScreen.screenshotsGroup2 = Ui(buyScreen.fullVersionScreenGroup, "Screenshots2");
+        buyButton = buyScreen.buyButtonText.gameObject.AddComponent<Button>();
+        buyButton.onClick.AddListener(buyScreen.OnBuyFullVersionTap);
+        closeButton = Ui(buyScreen.fullVersionScreenGroup, "CloseButton").gameObject.AddComponent<Button>();
+        closeButton.onClick.AddListener(ui.HideBuyScreen);
         ui.buyFullVersion = buyScreen;
 
         var uiController = Add<UIController>(canvas, "UIController");
@@ -74,6 +81,11 @@ public class MainScene {
         parentalGate.gameObject.SetActive(false);
         parentalGate.titleText = Ui(parentalGate.transform, "Title").gameObject.AddComponent<Text>();
         parentalGate.questionText = Ui(parentalGate.transform, "Question").gameObject.AddComponent<Text>();
+        parentalGate.answerButtons = Enumerable.Range(0, 3).Select(i => {
+            var answer = Ui(parentalGate.transform, "Answer" + i).gameObject;
+            answer.AddComponent<Text>();
+            return answer.AddComponent<Button>();
+        }).ToArray();
         uiController.parentalGate = parentalGate;
 
         title = Ui(canvas, "GameTitle").gameObject.AddComponent<GameTitleController>();
@@ -108,6 +120,14 @@ public class MainScene {
             arrowDetector.characterSelectionDock = dock;
             arrowDetector.delta = delta;
         }
+        // A character dropped on the open dock is parked at the end of the row on the side it was dropped on.
+        dockAreas = new[] { -1, 1 }.Select(side => {
+            var area = Receiver<CharacterSelectionDetector>(side < 0 ? "DockAreaLeft" : "DockAreaRight", dock.bottomAnchor,
+                new Vector3(side * 1.2f, .5f, 0), new Vector3(2.4f, 1, 1));
+            area.dock = dock;
+            area.positionDelta = side;
+            return area;
+        }).ToArray();
         dock.slider = dock.dockButton.gameObject.AddComponent<CharacterSelectionDockSlider>();
         dock.slider.selectionDock = dock;
         dock.slider.dockTransform = dock.transform;
@@ -133,6 +153,7 @@ public class MainScene {
 
         playButton.onClick.AddListener(game.PlayGame);
         playButton.onClick.AddListener(gameManager.PlayGame);
+        ui.lockFullVersion.gameObject.AddComponent<Button>().onClick.AddListener(game.OnBuyFullVersionButtonTap);
     }
 
     /// <summary> Activates the scene, as Unity does when it has loaded it, and runs its first frame. </summary>
@@ -240,11 +261,15 @@ public class MainScene {
         c.containerArmUpR = Part("ArmUpR", .9f, "Character_Shirt_Default_Sleeve_R");
         c.containerArmDwR = Part("ArmDwR", .7f);
         c.containerHandR = Part("HandR", .6f);
+        // Facing the camera, the character holds its left hand on the screen's right.
+        c.containerHandL.localPosition += Vector3.right * .35f;
+        c.containerHandR.localPosition += Vector3.left * .35f;
         c.containerHead = Part("Head", 1.3f);
         c.containerEyesNormal = Part("EyesNormal", 1.35f, "Color0", "Color1");
         c.containerEyesSmile = Part("EyesSmile", 1.35f);
         c.containerEyesSuprise = Part("EyesSurprise", 1.35f);
         c.containerEyesSick = Part("EyesSick", 1.35f, "Color0", "Color1");
+        foreach (var eyes in new[] { c.containerEyesSmile, c.containerEyesSuprise, c.containerEyesSick }) eyes.gameObject.SetActive(false);
         c.containerMouth = Part("Mouth", 1.2f);
         c.containerMouthSick = Part("MouthSick", 1.2f, "Skin0", "Skin1", "Skin2");
         c.containerHair = Part("Hair", 1.5f, "Haircut0", "Haircut1");

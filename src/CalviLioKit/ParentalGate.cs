@@ -1,4 +1,5 @@
 // The maker's kit (CalviLioKit), written for this project from its callers.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,10 +10,18 @@ namespace CalviLioKit {
 
         public Text titleText;
         public Text questionText;
+        public Button[] answerButtons;
 
         public int rightAnswer { get; private set; }
 
         private System.Action onSuccess;
+
+        private void Awake() {
+            foreach (Button button in answerButtons) {
+                Text answerText = button.GetComponentInChildren<Text>();
+                button.onClick.AddListener(() => Answer(int.Parse(answerText.text)));
+            }
+        }
 
         public void Show(string title, System.Action onSuccess) {
             int firstOperand = Random.Range(2, 10);
@@ -21,6 +30,19 @@ namespace CalviLioKit {
 
             titleText.text = title;
             questionText.text = firstOperand + " x " + secondOperand + " = ?";
+
+            // The right product at a random place among wrong ones
+            List<int> answers = new List<int> { rightAnswer };
+            while (answers.Count < answerButtons.Length) {
+                int wrongAnswer = Random.Range(4, 82);
+                if (!answers.Contains(wrongAnswer)) {
+                    answers.Insert(Random.Range(0, answers.Count + 1), wrongAnswer);
+                }
+            }
+            for (int i = 0; i < answerButtons.Length; i++) {
+                answerButtons[i].GetComponentInChildren<Text>(true).text = answers[i].ToString();
+            }
+
             this.onSuccess = onSuccess;
 
             SetCameraBlur(true);

@@ -249,11 +249,15 @@ public class CareTests : GameTest {
         var virus = Virus();
         var wobble = virus.gameObject.AddComponent<Virus_Anim>();
         wobble.virusTransform = MainScene.Node("Body", virus.transform.Find("View")).transform;
+        var pill = MainScene.Prop("Pill", Props, new Vector3(-1, .5f, 0), typeof(CureWhenEaten), typeof(DisposableProperty));
         scene.Load().Play();
 
         var hold = Hold(virus.GetComponent<Interactable>(), man.containerHead.position, .5f);
         Assert.True(man.containerEyesSuprise.gameObject.activeSelf);
         Assert.NotEqual(Quaternion.identity, wobble.virusTransform.localRotation);
+        Move(hold, new Vector3(-1.5f, .5f, 0), .5f);
+        Assert.True(man.containerEyesNormal.gameObject.activeSelf && !man.containerEyesSmile.gameObject.activeSelf);
+        Move(hold, man.containerHead.position, .5f);
         MainScene.Lift(hold);
 
         Assert.True(man.disease.isInfected);
@@ -264,6 +268,9 @@ public class CareTests : GameTest {
         Assert.False(virus.gameObject.activeSelf);
         Assert.Equal(man.disease.characterDiseasesContainer, virus.infectionParticles.transform.parent);
         Assert.True(virus.infectionParticles.activeSelf);
+
+        MainScene.DragOver(pill.touchDetector, man.containerHead.position);
+        Assert.Equal((false, true, false), (man.disease.isInfected, man.containerEyesNormal.gameObject.activeSelf, man.containerEyesSmile.gameObject.activeSelf));
     }
 
     [Theory]

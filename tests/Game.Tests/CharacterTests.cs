@@ -130,7 +130,7 @@ public class CharacterTests : GameTest {
     [InlineData(CharacterAge.Adult, CharacterAge.Baby, true)]
     public void HandsTakeItemsMadeForTheirAge(CharacterAge age, CharacterAge itemAge, bool held) {
         var c = Kid(age);
-        var toy = Item("Toy", CharacterBodyPart.LeftArm);
+        var toy = Item("Toy", CharacterBodyPart.RightArm, CharacterBodyPart.LeftArm);
         toy.allowedCharacterAge = itemAge;
         scene.Load().Play();
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class DockTests : GameTest {
@@ -88,7 +87,7 @@ public class DockTests : GameTest {
     [Fact]
     public void DroppingACharacterOnTheOpenDockParksItInItsSlot() {
         var kid = Resident("Kid", scene.lobby);
-        var area = DockArea(1);
+        var area = scene.dockAreas[1];
         Open();
 
         MainScene.DragOver(kid.interactable.touchDetector, area.transform.position);
@@ -105,7 +104,7 @@ public class DockTests : GameTest {
     public void ACharacterParkedOnASideOfTheDockGoesInAtThatEndOfTheRow(int side, int position) {
         var kid = Resident("Kid", scene.lobby);
         Resident("A"); Resident("B");
-        var area = DockArea(side, side * 1.2f);
+        var area = scene.dockAreas[(side + 1) / 2];
         Open();
 
         MainScene.DragOver(kid.interactable.touchDetector, area.transform.position);
@@ -117,17 +116,16 @@ public class DockTests : GameTest {
     [Fact]
     public void BuyingThroughTheGateWithAnApprovingStoreUnlocksEveryCharacter() {
         var locked = Resident("Locked", free: false);
-        var buy = Buttons();
         AppStore.SetPrice("fullversion", "$2.99");
         Open();
 
         MainScene.Tap(scene.ui.lockFullVersion.gameObject);
         Assert.Equal((true, "$2.99"), (scene.buyScreen.gameObject.activeSelf, scene.buyScreen.buyButtonText.text));
         Assert.True(scene.buyScreen.screenshotsGroup1.anchoredPosition.x < 0);
-        MainScene.Tap(buy);
+        MainScene.Tap(scene.buyButton.gameObject);
         Assert.True(scene.parentalGate.gameObject.activeSelf);
         AppStore.ApprovePurchases();
-        scene.parentalGate.Answer(scene.parentalGate.rightAnswer);
+        MainScene.Tap(GateAnswer(true));
         Engine.Run(1);
 
         Assert.True(GameManager.instance.appDefinition.isFullVersion);
@@ -141,18 +139,21 @@ public class DockTests : GameTest {
     [InlineData(true, false, 1)]
     public void AWrongAnswerOrAnUnpaidStoreBuysNothing(bool rightAnswer, bool storeApproves, int requests) {
         var locked = Resident("Locked", free: false);
-        var buy = Buttons();
         scene.Load().Play();
         MainScene.Tap(scene.ui.lockFullVersion.gameObject);
-        MainScene.Tap(buy);
+        MainScene.Tap(scene.buyButton.gameObject);
         AppStore.ApprovePurchases(storeApproves);
-        scene.parentalGate.Answer(scene.parentalGate.rightAnswer + (rightAnswer ? 0 : 1));
+        MainScene.Tap(GateAnswer(rightAnswer));
         Engine.Run(1);
 
-        Assert.Equal(requests, AppStore.purchaseRequests.Count);
+        Assert.Equal(Enumerable.Repeat("fullversion", requests), AppStore.purchaseRequests);
+        Assert.Equal(!rightAnswer, Engine.playedClips.Contains(scene.sound.ParentalGateWrongButton));
         Assert.False(GameManager.instance.appDefinition.isFullVersion || locked.selectionButton.gameObject.activeSelf);
         Assert.Equal(AppStore.placeholderPrice, scene.buyScreen.buyButtonText.text);
         Assert.True(scene.ui.lockFullVersion.gameObject.activeSelf && scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
+        MainScene.Tap(scene.closeButton.gameObject);
+        Engine.Run(1);
+        Assert.False(scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
     }
 
     [Fact]
@@ -210,20 +211,5 @@ public class DockTests : GameTest {
         var drag = MainScene.DragToScreen(touched, MainScene.ScreenPoint(touched.transform.position) + by);
         Engine.Run(1);
         return drag;
-    }
-
-    CharacterSelectionDetector DockArea(int side, float x = 0) {
-        var area = MainScene.Receiver<CharacterSelectionDetector>("DockArea", scene.dock.bottomAnchor, new Vector3(x, .5f, 0), new Vector3(4, 1, 1));
-        area.dock = scene.dock;
-        area.positionDelta = side;
-        return area;
-    }
-
-    /// <summary> Wires the lock to the game's buy prompt and returns the buy screen's Buy button. </summary>
-    GameObject Buttons() {
-        scene.ui.lockFullVersion.gameObject.AddComponent<Button>().onClick.AddListener(scene.game.OnBuyFullVersionButtonTap);
-        var buy = scene.buyScreen.buyButtonText.gameObject;
-        buy.AddComponent<Button>().onClick.AddListener(scene.buyScreen.OnBuyFullVersionTap);
-        return buy;
     }
 }

@@ -35,6 +35,10 @@ public abstract class GameTest : IDisposable {
 
     protected bool Playing(AudioClip clip) => scene.gameManager.GetComponents<AudioSource>().Any(s => s.clip == clip && s.isPlaying);
 
+    /// <summary> The parental gate's answer button that shows the right product, or one that shows a wrong one. </summary>
+    protected GameObject GateAnswer(bool right) => scene.parentalGate.answerButtons
+        .First(b => b.GetComponent<UnityEngine.UI.Text>().text == scene.parentalGate.rightAnswer.ToString() == right).gameObject;
+
     protected static LogicLockerCollider Locker(GameObject g) {
         var locker = g.AddComponent<LogicLockerCollider>();
         locker.targetCollider = MainScene.Box(g, Vector3.one);

@@ -141,8 +141,9 @@ public class NavigationTests : GameTest {
         scene.Load().Play();
         if (buy) {
             AppStore.ApprovePurchases();
-            scene.buyScreen.OnBuyFullVersionTap();
-            scene.parentalGate.Answer(scene.parentalGate.rightAnswer);
+            MainScene.Tap(scene.ui.lockFullVersion.gameObject);
+            MainScene.Tap(scene.buyButton.gameObject);
+            MainScene.Tap(GateAnswer(true));
         }
 
         MainScene.DragOver(ann.interactable.touchDetector, spot.transform.position, 140);
