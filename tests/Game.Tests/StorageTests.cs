@@ -46,13 +46,14 @@ public class StorageTests : GameTest {
     [InlineData(true)]
     public void StoredPropIsTakenOutByDraggingItOrTheStorage(bool byStorage) {
         var shelf = Shelf();
+        shelf.destinationMedium = Slots(shelf.transform, "Medium", 1); // searched after the empty Small group
         var sound = shelf.gameObject.AddComponent<PlaySoundOnStorageEvent>();
         sound.onReleasedClip = MainScene.Clip("Released");
         if (byStorage) {
             shelf.touchDetector = MainScene.Box(MainScene.Node("Touch", shelf.transform, default, 8), Vector3.one);
             shelf.touchDetector.gameObject.AddComponent<StorageTouchDetector>();
         }
-        var book = Book("Book", StorableSize.Small);
+        var book = Book("Book", StorableSize.Medium);
         var views = book.gameObject.AddComponent<SwitchViewOnStorableEvent>();
         views.viewOnStored = MainScene.Node("Stored", book.transform.Find("View"));
         views.viewOnReleased = MainScene.Node("Released", book.transform.Find("View"));

@@ -333,7 +333,7 @@ public class ReceiverStorage : ReceiverReaction
                 if (auxInteractable != null && !auxInteractable.isBusy) { return auxInteractable; }
             }
         }
-        else if (destinationSmall != null)
+        if (destinationSmall != null)
         {
             for (int i = destinationSmall.childCount; i > 0; i--)
             {
@@ -341,7 +341,7 @@ public class ReceiverStorage : ReceiverReaction
                 if (auxInteractable != null && !auxInteractable.isBusy) { return auxInteractable; }
             }
         }
-        else if (destinationMedium)
+        if (destinationMedium)
         {
             for (int i = destinationMedium.childCount; i > 0; i--)
             {
@@ -349,7 +349,7 @@ public class ReceiverStorage : ReceiverReaction
                 if (auxInteractable != null && !auxInteractable.isBusy) { return auxInteractable; }
             }
         }
-        else if (destinationLarge)
+        if (destinationLarge)
         {
             for (int i = destinationLarge.childCount; i > 0; i--)
             {
@@ -357,7 +357,7 @@ public class ReceiverStorage : ReceiverReaction
                 if (auxInteractable != null && !auxInteractable.isBusy) { return auxInteractable; }
             }
         }
-        else if (destinationExtraLarge)
+        if (destinationExtraLarge)
         {
             for (int i = destinationExtraLarge.childCount; i > 0; i--)
             {
@@ -365,7 +365,7 @@ public class ReceiverStorage : ReceiverReaction
                 if (auxInteractable != null && !auxInteractable.isBusy) { return auxInteractable; }
             }
         }
-        else if (destinationCostumes)
+        if (destinationCostumes)
         {
             for (int i = destinationCostumes.childCount; i > 0; i--)
             {
