@@ -112,10 +112,18 @@ public class TownRoomTests : GameTest {
         bag.kibblesParticles = Obj("KibbleParticles");
         bag.kibblesParticles.SetActive(false);
         var dog = Pet(CharacterSpecies.Dog);
+        var place2 = Seat<VetPlateCharacterReceiver>();
+        place2.transform.parent.localPosition = new Vector3(-3, .5f, 1);
+        var bowl2 = place2.vetPlateKibbleReceiver = MainScene.Receiver<VetPlateKibbleReceiver>("Bowl2", Room, new Vector3(-1.5f, .5f, 1), Vector3.one * .5f);
+        bowl2.vetPlateCharacterReceiver = place2;
+        bowl2.kibbleView = Node("Kibble2");
+        place2.touchColliderLogicLocker = Locker(place2);
+        var cat = Pet(CharacterSpecies.Cat);
         scene.Load().Play();
 
         Put(bag, bowl);
         Assert.DoesNotContain(S.bowlRefill, Engine.playedClips); // the bowl starts full
+        Put(cat, place2); // the cat empties the second bowl
         Put(dog, place);
         var touch = place.touchColliderLogicLocker.targetCollider;
         Assert.True(dog.interactable.view.GetComponent<Animator>().GetBool("AnimalEat"));
@@ -130,10 +138,14 @@ public class TownRoomTests : GameTest {
         Turned(bag.vetFoodView, 0, 0, -45);
         Assert.True(bag.kibblesParticles.activeSelf);
         Heard(S.bowlRefill);
+        MainScene.Hold(hold, MainScene.Over(bowl2.transform.position), 3); // over the other empty bowl while pouring
         MainScene.Lift(hold);
         Engine.Run(2);
         Assert.Equal(Vector3.one, bowl.kibbleView.localScale);
         Assert.False(touch.enabled); // the dog eats again
+        Put(bag, bowl2);
+        Engine.Run(2);
+        Assert.Equal(Vector3.one, bowl2.kibbleView.localScale);
     }
 
     // ---------- Kitchen

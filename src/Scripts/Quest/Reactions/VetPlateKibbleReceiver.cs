@@ -26,12 +26,11 @@ public class VetPlateKibbleReceiver : ReceiverReaction
     {
         if (interactable == interactableToReact && !isKibbleOnPlate && !isAnimating)
         {
-            isAnimating = true;
-
             KibbleDispenser kibbleDispenser = interactable.GetComponent<KibbleDispenser>();
 
             if(!kibbleDispenser.isShowingAnimation)
             {
+                isAnimating = true;
                 kibbleDispenser.ShowDispenseAnimation();
                 RefillFood();
             }
