@@ -169,6 +169,8 @@ public class TownRoomTests : GameTest {
         bread.gameObject.SetActive(false);
         bread.gameObject.SetActive(true);
         Assert.Equal(new[] { "Plain" }, Views(bread));
+        MainScene.DragOver(jar.touchDetector, bread.transform.position);
+        Assert.Equal(new[] { view }, Views(bread)); // the plain slice takes the same jam again
     }
 
     [Theory]

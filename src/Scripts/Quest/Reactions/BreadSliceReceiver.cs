@@ -86,5 +86,6 @@ public class BreadSliceReceiver : ReceiverReaction
         breadView.SetActive(true);
         breadApricotView.SetActive(false);
         breadStrawberryView.SetActive(false);
+        lastJamType = InteractableType.None;
     }
 }
