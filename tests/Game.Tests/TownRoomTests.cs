@@ -220,10 +220,11 @@ public class TownRoomTests : GameTest {
         var tray = Tray(out var pool);
         var views = pool.GetComponent<TrayPoolView>().trayViews;
         var counter = Desk<TrayReceiver>();
+        Tray(out _).transform.localPosition = new Vector3(1.65f, .9f, 1.3f); // its free dish slot is under the finger too
         scene.Load().Play();
 
         MainScene.DragOver(tray.touchDetector, counter.transform.position);
-        Assert.False(tray.gameObject.activeSelf);
+        Assert.False(tray.gameObject.activeSelf || tray.storable.isStored);
         Assert.Equal(pool.transform, tray.transform.parent);
         Assert.True(views[0].activeSelf && views[0].transform.localPosition.y > .5f);
         Engine.Run(.3f);

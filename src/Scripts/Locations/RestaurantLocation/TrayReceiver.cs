@@ -28,6 +28,7 @@ public class TrayReceiver : ReceiverReaction
         if (interactable == interactableToReact && interactable.disposable)
         {
             interactable.disposable.Dispose();
+            return true;
         }
 
         return false;
