@@ -132,12 +132,15 @@ public class CareTests : GameTest {
     public void PickingUpCupWithRefillOnTouchFillsIt() {
         var cup = Cup(20);
         cup.gameObject.AddComponent<RefillDrinkOnTouch>();
+        var man = Man();
         scene.Load().Play();
+        MainScene.Lift(Hold(cup, man.containerMouth.position, 2.5f)); // drunk empty
 
         var hold = Hold(cup, cup.transform.position, .02f);
 
         Assert.Equal(100, cup.drinkable.drinkAmount);
         Assert.Equal(Vector3.one, cup.drinkable.contentGroup.localScale);
+        Assert.True(cup.drinkable.contentGroup.gameObject.activeSelf);
         MainScene.Lift(hold);
     }
 

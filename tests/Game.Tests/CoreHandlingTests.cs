@@ -296,13 +296,15 @@ public class CoreHandlingTests : GameTest {
             typeof(SmokeParticlesAfterDisposeEvent), typeof(DrinkableProperty), typeof(SwitchViewOnDrinkDepleted));
         var drink = cup.GetComponent<DrinkableProperty>();
         drink.drinkAmountOnStart = 80;
+        drink.supportedAges = new[] { CharacterAge.Adult };
+        drink.contentGroup = Node("Liquid", cup.transform.Find("View")).transform;
+        var man = Character("Man", Props, new Vector3(1, 0, 0), CharacterAge.Adult);
         var views = cup.GetComponent<SwitchViewOnDrinkDepleted>();
         views.viewOnDrinkFull = Node("Full", cup.transform.Find("View"));
         views.viewOnDrinkDepleted = Node("Empty", cup.transform.Find("View"));
         scene.Load().Play();
-        DragToScreen(cup.touchDetector, Over(new Vector3(1, 1, 0)));
-        drink.UpdateDrinkAmount(20);
-        views.viewOnDrinkFull.SetActive(false);
+        DragToScreen(cup.touchDetector, Over(man.containerMouth.position), 200); // drunk empty
+        Assert.False(views.viewOnDrinkFull.activeSelf || drink.contentGroup.gameObject.activeSelf);
 
         cup.disposable.Dispose();
         Engine.Run(.6f);
@@ -311,7 +313,7 @@ public class CoreHandlingTests : GameTest {
         Assert.Equal(start, cup.transform.position);
         Assert.True(scene.effects.smokeParticles.isPlaying);
         Assert.Equal(80, drink.drinkAmount);
-        Assert.True(views.viewOnDrinkFull.activeSelf);
+        Assert.True(views.viewOnDrinkFull.activeSelf && drink.contentGroup.gameObject.activeSelf);
         Assert.Equal(Vector3.one, cup.view.transform.localScale);
         Assert.False(cup.isBusy || cup.interactableRigidbody.isKinematic);
     }

@@ -144,6 +144,7 @@ public class DrinkableProperty : CharacterInteraction, IDisposableEvent
         if (contentGroup != null)
         {
             contentGroup.localScale = new Vector3(xz, drinkAmount * 0.01f, xz);
+            contentGroup.gameObject.SetActive(true);
         }
     }
 
