@@ -26,8 +26,8 @@ public class HospitalRoomTests : GameTest {
     [Theory]
     [InlineData(CharacterAge.Kid, CharacterSpecies.Human, "kidScreen", "scannerFinished")]
     [InlineData(CharacterAge.Teen, CharacterSpecies.Human, "teenScreen", "scannerFinished")]
-    [InlineData(CharacterAge.Adult, CharacterSpecies.Default, "adultScreen", "scannerFinished")]
-    [InlineData(CharacterAge.Adult, CharacterSpecies.Human, "errorScreen", "machineError")]
+    [InlineData(CharacterAge.Adult, CharacterSpecies.Human, "adultScreen", "scannerFinished")]
+    [InlineData(CharacterAge.Adult, CharacterSpecies.Android, "errorScreen", "machineError")]
     [InlineData(CharacterAge.Baby, CharacterSpecies.Human, "errorScreen", "machineError")]
     public void BodyAnalyzerScansThenShowsTheResultForAgeAndSpecies(CharacterAge age, CharacterSpecies species, string screen, string clip) {
         var analyzer = Machine<DoctorsOfficeBodyAnalyzer>(out var seat, age);
@@ -63,6 +63,7 @@ public class HospitalRoomTests : GameTest {
     [InlineData(CharacterAge.Teen, CharacterSpecies.Human, 1.85f, "teenScreen", "heightAnalyzerFinished")]
     [InlineData(CharacterAge.Kid, CharacterSpecies.Human, 1.5f, "kidScreen", "heightAnalyzerFinished")]
     [InlineData(CharacterAge.Adult, CharacterSpecies.Android, 2.48f, "adultScreen", "heightAnalyzerFinished")]
+    [InlineData(CharacterAge.Adult, CharacterSpecies.Human, 2.48f, "adultScreen", "heightAnalyzerFinished")]
     [InlineData(CharacterAge.Adult, CharacterSpecies.Dog, 1.19f, "errorScreen", "machineError")]
     public void HeightAnalyzerMeasuresThenResetsWhenThePatientLeaves(CharacterAge age, CharacterSpecies species, float height, string screen, string clip) {
         var analyzer = Machine<DoctorsOfficeHeightAnalyzer>(out var seat, age);

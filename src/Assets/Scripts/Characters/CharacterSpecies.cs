@@ -1,6 +1,6 @@
 public enum CharacterSpecies {
     Default,
-    Human,
+    Human = Default,
     Android,
     Cat,
     Dog,
