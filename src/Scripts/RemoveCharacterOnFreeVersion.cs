@@ -19,7 +19,7 @@ public class RemoveCharacterOnFreeVersion : MonoBehaviour
 
     private void DelayedHideCharacter()
     {
-
+        characterProperty.SetCharacterInSelectionBar();
     }
 
     private void Start()

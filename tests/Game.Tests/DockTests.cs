@@ -117,6 +117,7 @@ public class DockTests : GameTest {
     [Fact]
     public void BuyingThroughTheGateWithAnApprovingStoreUnlocksEveryCharacter() {
         var locked = Resident("Locked", free: false);
+        locked.gameObject.AddComponent<RemoveCharacterOnFreeVersion>();
         var buy = Buttons();
         AppStore.SetPrice("fullversion", "$2.99");
         Open();
@@ -134,6 +135,10 @@ public class DockTests : GameTest {
         Assert.False(scene.ui.lockFullVersion.gameObject.activeSelf || scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
         Assert.False(scene.dock.slider.dockOpened);
         Assert.True(locked.selectionButton.gameObject.activeSelf);
+        MainScene.Tap(Handle);
+        Engine.Run(1);
+        Swipe(locked.selectionButton.touchDetector.gameObject, new Vector2(0, 300));
+        Assert.Equal((scene.lobby, scene.lobby.transform), (locked.characterLocation, locked.transform.parent));
     }
 
     [Theory]
@@ -141,6 +146,7 @@ public class DockTests : GameTest {
     [InlineData(true, false, 1)]
     public void AWrongAnswerOrAnUnpaidStoreBuysNothing(bool rightAnswer, bool storeApproves, int requests) {
         var locked = Resident("Locked", free: false);
+        locked.gameObject.AddComponent<RemoveCharacterOnFreeVersion>();
         var buy = Buttons();
         scene.Load().Play();
         MainScene.Tap(scene.ui.lockFullVersion.gameObject);
@@ -150,7 +156,7 @@ public class DockTests : GameTest {
         Engine.Run(1);
 
         Assert.Equal(requests, AppStore.purchaseRequests.Count);
-        Assert.False(GameManager.instance.appDefinition.isFullVersion || locked.selectionButton.gameObject.activeSelf);
+        Assert.False(GameManager.instance.appDefinition.isFullVersion || locked.selectionButton.gameObject.activeSelf || locked.gameObject.activeInHierarchy);
         Assert.Equal(AppStore.placeholderPrice, scene.buyScreen.buyButtonText.text);
         Assert.True(scene.ui.lockFullVersion.gameObject.activeSelf && scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
     }
@@ -166,6 +172,10 @@ public class DockTests : GameTest {
         Assert.Equal((null, null), (kid.characterLocation, kid.characterCaptor));
         Assert.DoesNotContain(kid, scene.lobby.locationCharacters);
         Assert.Null(seat.characterCaptured);
+        MainScene.Tap(Handle);
+        Engine.Run(1);
+        Assert.Same(kid.selectionButton.view, kid.transform.parent); // parked in its slot, which the free dock keeps off
+        Assert.False(kid.gameObject.activeInHierarchy || MainScene.Touchable(kid.interactable.touchDetector));
     }
 
     // ---------- Helpers
