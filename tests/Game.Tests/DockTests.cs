@@ -120,6 +120,7 @@ public class DockTests : GameTest {
     [Fact]
     public void BuyingThroughTheGateWithAnApprovingStoreUnlocksEveryCharacter() {
         var locked = Resident("Locked", free: false);
+        locked.gameObject.AddComponent<RemoveCharacterOnFreeVersion>();
         AppStore.SetPrice("fullversion", "$2.99");
         Open();
 
@@ -136,6 +137,10 @@ public class DockTests : GameTest {
         Assert.False(scene.ui.lockFullVersion.gameObject.activeSelf || scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
         Assert.False(scene.dock.slider.dockOpened);
         Assert.True(locked.selectionButton.gameObject.activeSelf);
+        MainScene.Tap(Handle);
+        Engine.Run(1);
+        Swipe(locked.selectionButton.touchDetector.gameObject, new Vector2(0, 300));
+        Assert.Equal((scene.lobby, scene.lobby.transform), (locked.characterLocation, locked.transform.parent));
     }
 
     [Theory]
@@ -143,6 +148,7 @@ public class DockTests : GameTest {
     [InlineData(true, false, 1)]
     public void AWrongAnswerOrAnUnpaidStoreBuysNothing(bool rightAnswer, bool storeApproves, int requests) {
         var locked = Resident("Locked", free: false);
+        locked.gameObject.AddComponent<RemoveCharacterOnFreeVersion>();
         scene.Load().Play();
         MainScene.Tap(scene.ui.lockFullVersion.gameObject);
         MainScene.Tap(scene.buyButton.gameObject);
@@ -152,7 +158,7 @@ public class DockTests : GameTest {
 
         Assert.Equal(Enumerable.Repeat("fullversion", requests), AppStore.purchaseRequests);
         Assert.Equal(!rightAnswer, Engine.playedClips.Contains(scene.sound.ParentalGateWrongButton));
-        Assert.False(GameManager.instance.appDefinition.isFullVersion || locked.selectionButton.gameObject.activeSelf);
+        Assert.False(GameManager.instance.appDefinition.isFullVersion || locked.selectionButton.gameObject.activeSelf || locked.gameObject.activeInHierarchy);
         Assert.Equal(AppStore.placeholderPrice, scene.buyScreen.buyButtonText.text);
         Assert.True(scene.ui.lockFullVersion.gameObject.activeSelf && scene.buyScreen.fullVersionScreenGroup.gameObject.activeSelf);
         MainScene.Tap(scene.closeButton.gameObject);
@@ -171,6 +177,10 @@ public class DockTests : GameTest {
         Assert.Equal((null, null), (kid.characterLocation, kid.characterCaptor));
         Assert.DoesNotContain(kid, scene.lobby.locationCharacters);
         Assert.Null(seat.characterCaptured);
+        MainScene.Tap(Handle);
+        Engine.Run(1);
+        Assert.Same(kid.selectionButton.view, kid.transform.parent); // parked in its slot, which the free dock keeps off
+        Assert.False(kid.gameObject.activeInHierarchy || MainScene.Touchable(kid.interactable.touchDetector));
     }
 
     // ---------- Helpers
