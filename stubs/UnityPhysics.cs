@@ -72,17 +72,19 @@ namespace UnityEngine {
         static HashSet<(Collider body, Collider trigger)> overlaps = new HashSet<(Collider, Collider)>();
 
         internal static void Simulate(float dt) {
-            var colliders = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            var live = Engine.objects.Where(g => g.activeInHierarchy).ToList();
+            var colliders = live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
             var surfaces = colliders.Where(c => c.gameObject.layer == surfaceLayer).ToList();
             var triggers = colliders.Where(c => c.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) {
+            foreach (var body in live.SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) {
                 if (!body.isKinematic) {
                     float fromY = body.transform.position.y;
                     if (body.useGravity) body.velocity += gravity * dt;
                     if (body.velocity != Vector3.zero) body.transform.position += body.velocity * dt;
                     if (body.useGravity) Land(body, fromY, surfaces);
                 }
+                if (triggers.Count == 0) continue;
                 foreach (var c in body.GetComponentsInChildren<Collider>().Where(c => c.enabled && c.GetComponentInParent<Rigidbody>() == body))
                     foreach (var t in triggers)
                         if (!t.transform.IsChildOf(body.transform) && Overlap(c.bounds, t.bounds)) now.Add((c, t));
