@@ -13,6 +13,8 @@ public class CareTests : GameTest {
         var views = cup.gameObject.AddComponent<SwitchViewOnDrinkDepleted>();
         views.viewOnDrinkFull = MainScene.Node("Full", cup.transform.Find("View"));
         views.viewOnDrinkDepleted = MainScene.Node("Empty", cup.transform.Find("View"));
+        Contents(cup, DrinkType.Tea);
+        var (machine, _) = TeaMachine();
         scene.Load().Play();
 
         var hold = Hold(cup, man.containerMouth.position, 1);
@@ -26,6 +28,10 @@ public class CareTests : GameTest {
         Assert.True(views.viewOnDrinkDepleted.activeSelf);
         Assert.False(views.viewOnDrinkFull.activeSelf);
         Assert.Contains(depleted, Engine.playedClips);
+
+        Move(hold, machine.transform.position, 1);
+        Assert.True(views.viewOnDrinkFull.activeSelf);
+        Assert.False(views.viewOnDrinkDepleted.activeSelf);
         MainScene.Lift(hold);
     }
 

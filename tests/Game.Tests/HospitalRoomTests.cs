@@ -240,6 +240,21 @@ public class HospitalRoomTests : GameTest {
         Assert.True(kid.containerEyesNormal.gameObject.activeSelf);
     }
 
+    [Fact] // A-J42
+    public void KidsBedMonitorShowsWhileAPatientLiesThere() {
+        var seat = MainScene.Seat("KidsBed", scene.lobby.transform, new Vector3(1, .5f, 1), CharacterState.LyingDown, CharacterAge.Kid);
+        var bed = seat.gameObject.AddComponent<KidsBedCharacterReceiver>();
+        bed.screenMonitor = MainScene.Node("Monitor", seat.transform);
+        bed.screenMonitor.SetActive(false);
+        var kid = Patient(CharacterAge.Kid);
+        scene.Load().Play();
+
+        Drop(kid, seat);
+        Assert.True(bed.screenMonitor.activeSelf);
+        TakeOff(seat);
+        Assert.False(bed.screenMonitor.activeSelf);
+    }
+
     [Fact]
     public void BedLowersWhenThePatientIsDraggedAwayAndATapTogglesIt() {
         var bed = Bed(out var seat);

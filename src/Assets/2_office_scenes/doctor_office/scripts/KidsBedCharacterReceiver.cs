@@ -8,12 +8,12 @@ public class KidsBedCharacterReceiver : MonoBehaviour, ICharacterCaptorEvents
 
 	void ICharacterCaptorEvents.OnCharacterCaptured(Interactable interactable, bool playSound)
 	{
-		
+		screenMonitor.SetActive(true);
 	}
 
 	void ICharacterCaptorEvents.OnCharacterReleased(Interactable interactable, bool playSound)
 	{
-		
+		screenMonitor.SetActive(false);
 	}
 
 	void ICharacterCaptorEvents.OnDragCharacterExit(Interactable interactable)

@@ -29,7 +29,8 @@ public class SwitchViewOnDrinkDepleted : MonoBehaviour, IDrinkPropertyEvent, IDi
 
     void IDrinkPropertyEvent.OnDrinkRefill()
     {
-        
+        viewOnDrinkFull.SetActive(true);
+        viewOnDrinkDepleted.SetActive(false);
     }
 
     private void Awake()
