@@ -120,10 +120,11 @@ public class MainScene {
             arrowDetector.characterSelectionDock = dock;
             arrowDetector.delta = delta;
         }
-        // A character dropped on the open dock is parked at the end of the row on the side it was dropped on.
+        // A character dropped on the open dock's row is parked at the end of the row on the side it was dropped on;
+        // the areas cover the row (where parked characters stand, .7 under their slots) and no more of the screen.
         dockAreas = new[] { -1, 1 }.Select(side => {
             var area = Receiver<CharacterSelectionDetector>(side < 0 ? "DockAreaLeft" : "DockAreaRight", dock.bottomAnchor,
-                new Vector3(side * 1.2f, .5f, 0), new Vector3(2.4f, 1, 1));
+                new Vector3(side * 1.2f, -.5f, 0), new Vector3(2.4f, 1, 1));
             area.dock = dock;
             area.positionDelta = side;
             return area;

@@ -67,14 +67,20 @@ public class DockTests : GameTest {
         var slots = OpenDockOf(2);
         var kid = slots[0].originalCharacter;
 
-        var drag = Swipe(slots[0].touchDetector.gameObject, new Vector2(0, 300));
+        var touched = slots[0].touchDetector.gameObject;
+        var drag = MainScene.Grab(touched, MainScene.ScreenPoint(touched.transform.position) + new Vector2(0, 300), 30, true);
         Assert.Equal(kid.gameObject, drag.pointerDrag);
         Assert.True(scene.effects.smokeParticles.isPlaying);
         Assert.Equal((scene.lobby, scene.lobby.transform), (kid.characterLocation, kid.transform.parent));
         Assert.False(kid.isCharacterInDock || slots[0].gameObject.activeSelf);
         Assert.Equal(0, slots[1].transform.localPosition.x, 3);
+
+        MainScene.Hold(drag, MainScene.Over(new Vector3(-1, .6f, .8f)), 30, true); // the dock is still open
+        MainScene.Lift(drag);
         Engine.Run(2);
         Assert.True(kid.transform.position.y == 0 && kid.interactable.interactableRigidbody.velocity == Vector3.zero);
+        Assert.Contains(kid, scene.lobby.locationCharacters);
+        Assert.False(kid.isCharacterInDock);
     }
 
     [Fact]
