@@ -56,16 +56,16 @@ public class NavigationTests : GameTest {
         nav.navigationMovementEnded += () => ended++;
 
         nav.NavigationMovementStart(ward);
-        nav.UseHorizontalDestinationOnNextMovement(11);
+        nav.UseHorizontalDestinationOnNextMovement(20);
         nav.SetNextLocationVisible();
         nav.NavigationMovementEnd();
         Assert.False(scene.game.touchRaycaster.enabled);
         Engine.Run(1.1f);
 
-        Assert.Equal(11, scene.camera.transform.localPosition.x, 2);
+        Assert.Equal(ward.locationMaxScroll, scene.camera.transform.localPosition.x, 2);
         Assert.True(ward.gameObject.activeSelf && side.gameObject.activeSelf && !scene.lobby.gameObject.activeSelf);
-        Assert.True(ended > 0 && scene.game.touchRaycaster.enabled);
-        Assert.Contains(scene.gameManager.analyticsKit.postedEvents, e => e.Key == "TimeSpentInRoom" && (string)e.Value["Location"] == "Ward");
+        Assert.True(ended == 1 && scene.game.touchRaycaster.enabled);
+        Assert.Single(scene.gameManager.analyticsKit.postedEvents, e => e.Key == "TimeSpentInRoom" && (string)e.Value["Location"] == "Ward");
     }
 
     [Theory]
@@ -118,17 +118,24 @@ public class NavigationTests : GameTest {
         scene.ui.freeLocations = new[] { ward };
         var spot = Transfer(door);
         var ann = Resident();
+        // A second finger holds Bob on another spot: both ride along and both are let go in the ward.
+        var spot2 = Transfer(door);
+        spot2.transform.parent.localPosition = new Vector3(-2, 1, 0);
+        var bob = Resident();
         scene.Load().Play();
 
-        MainScene.DragOver(ann.interactable.touchDetector, spot.transform.position, 140);
-        Engine.Run(2);
+        MainScene.Grab(ann.interactable.touchDetector, MainScene.Over(spot.transform.position), 20);
+        MainScene.Grab(bob.interactable.touchDetector, MainScene.Over(spot2.transform.position), 20);
+        Engine.Run(3);
 
         Assert.Same(ward, scene.navigation.actualLocation);
-        Assert.Same(ward.interactablesGroup, ann.transform.parent);
-        Assert.Same(ward, ann.characterLocation);
-        Assert.Contains(ann, ward.locationCharacters);
-        Assert.DoesNotContain(ann, scene.lobby.locationCharacters);
-        Assert.True(ann.interactable.touchDetector.activeSelf);
+        foreach (var c in new[] { ann, bob }) {
+            Assert.Same(ward.interactablesGroup, c.transform.parent);
+            Assert.Same(ward, c.characterLocation);
+            Assert.Contains(c, ward.locationCharacters);
+            Assert.DoesNotContain(c, scene.lobby.locationCharacters);
+            Assert.True(c.interactable.touchDetector.activeSelf);
+        }
     }
 
     [Theory]

@@ -15,7 +15,6 @@ public class CharacterInteraction : InteractableProperty
         }
         protected set
         {
-            this.shouldCharacterLook = value;
         }
     }
 

@@ -61,7 +61,7 @@ public class SceneCommonGroup : MonoBehaviour {
 
 	private void ReleaseInteractablesAfterNavigationMovement() {
 
-		for (int i = 0; i < transform.childCount; i++) {
+		for (int i = transform.childCount - 1; i >= 0; i--) {
 
 			Interactable interactable = transform.GetChild (i).GetComponent<Interactable>();
 

@@ -129,8 +129,9 @@ public class SceneNavigationController : Singleton<SceneNavigationController> {
 
 		float cameraFinalHorizontalDestination = Mathf.Clamp (cameraDestination.x, actualLocation.locationMinScroll, actualLocation.locationMaxScroll);
 
+		cameraDestination.x = cameraFinalHorizontalDestination;
 		cameraTransform.DOLocalMove (cameraDestination, 1f).SetEase(Ease.InOutQuad).OnComplete(ActualLocationEntered);
-		cameraTransform.DOLocalRotate (cameraForwardRotation, 1f).SetEase(Ease.InOutQuad).OnComplete(ActualLocationEntered);
+		cameraTransform.DOLocalRotate (cameraForwardRotation, 1f).SetEase(Ease.InOutQuad);
 
 		//Set the new Back To Location Detector parameters
 		if (actualLocation.transferCharacterBackGroup != null) {

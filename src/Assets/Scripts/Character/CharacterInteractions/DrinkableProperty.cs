@@ -26,7 +26,6 @@ public class DrinkableProperty : CharacterInteraction, IDisposableEvent
         }
         protected set
         {
-            shouldCharacterLook = value;
         }
     }
 

@@ -15,7 +15,6 @@ public class EdibleProperty : CharacterInteraction
         }
         protected set
         {
-            shouldCharacterLook = value;
         }
     }
 

@@ -8,7 +8,6 @@ public class CureWhenEaten : CharacterInteraction {
             return false;
         }
         protected set {
-            shouldCharacterLook = value;
         }
     }
 
