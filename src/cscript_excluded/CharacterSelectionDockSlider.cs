@@ -61,6 +61,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
             if (damping > 1f)
             {
                 ExecuteEvents.Execute(eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
+                eventData.pointerDrag = null;
             }
         }
         else if (deltaYClamp > expandedPosition)
@@ -71,6 +72,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
             if (damping < -0.35f)
             {
                 ExecuteEvents.Execute(eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
+                eventData.pointerDrag = null;
             }
         }
 

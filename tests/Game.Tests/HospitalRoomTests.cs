@@ -55,7 +55,7 @@ public class HospitalRoomTests : GameTest {
         Engine.Run(1.5f);
 
         Assert.False(analyzer.laser.isPlaying);
-        Assert.Equal(new[] { "scanningScreen" }, Shown(analyzer));
+        Assert.Equal(new[] { "standbyScreen" }, Shown(analyzer));
         Assert.DoesNotContain(scene.sound.scannerFinished, Engine.playedClips);
     }
 

@@ -174,7 +174,7 @@ public class TapPropTests : GameTest {
         Assert.True(robot.dustParticles.isPlaying);
         Assert.NotEqual(from, robot.transform.position);
         var s = scene.sound;
-        Assert.Equal(new[] { s.OnTapSound, s.cleaningRobotOn, s.OnTapSound, s.cleaningRobotOff }, Engine.playedClips);
+        Assert.Equal(new[] { s.OnTapSound, s.cleaningRobotOff, s.OnTapSound, s.cleaningRobotOn }, Engine.playedClips);
     }
 
     [Fact]

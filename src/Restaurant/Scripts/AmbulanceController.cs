@@ -213,4 +213,12 @@ public class AmbulanceController : MonoBehaviour, IPointerClickHandler
 
 		Singleton<GameManager>.instance.gameStateChanged += OnGameStateChanged;
 	}
+
+	private void OnDestroy()
+	{
+		if (Singleton<GameManager>.instance != null)
+		{
+			Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+		}
+	}
 }

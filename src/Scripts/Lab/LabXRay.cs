@@ -12,7 +12,10 @@ public class LabXRay : MonoBehaviour, ICharacterCaptorEvents
         xRayOn.SetActive(true);
         xRayNeon.SetActive(false);
 
-        GameManager.instance.soundKit.PlayClip(SceneSound.instance.xRayOn);
+        if (playSound)
+        {
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.xRayOn);
+        }
     }
 
     void ICharacterCaptorEvents.OnCharacterReleased(Interactable interactable, bool playSound)

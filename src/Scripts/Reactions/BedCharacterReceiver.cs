@@ -140,4 +140,12 @@ public class BedCharacterReceiver : MonoBehaviour, ICharacterCaptorEvents
         GameManager.instance.gameStateChanged += this.OnGameStateChanged;
     }
 
+    private void OnDestroy()
+    {
+        if (GameManager.instance != null)
+        {
+            GameManager.instance.gameStateChanged -= this.OnGameStateChanged;
+        }
+    }
+
 }

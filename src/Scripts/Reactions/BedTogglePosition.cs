@@ -14,9 +14,7 @@ public class BedTogglePosition : MonoBehaviour, IFeedbackAction
 
     void IFeedbackAction.PlayFeedbackAction(PointerEventData eventData)
     {
-        isBedStanding = isBedStanding ? false : true;
-
-        if (isBedStanding)
+        if (!isBedStanding)
         {
             RaiseBed();
         }
@@ -34,6 +32,7 @@ public class BedTogglePosition : MonoBehaviour, IFeedbackAction
         }
 
         isBedRaising = true;
+        isBedStanding = true;
         bedPillow.DOLocalRotate(new Vector3(-10f, 0f, 0f), 0.3f, RotateMode.Fast);
         bedPillow.DOLocalMove(new Vector3(0f, 1.6f, -0.8f), 0.3f);
 
@@ -59,6 +58,7 @@ public class BedTogglePosition : MonoBehaviour, IFeedbackAction
         }
 
         isBedLowering = true;
+        isBedStanding = false;
         bedPillow.DOLocalRotate(Vector3.zero, 0.3f, RotateMode.Fast);
         bedPillow.DOLocalMove(new Vector3(0f, 1.27f, -0.4f), 0.3f);
 

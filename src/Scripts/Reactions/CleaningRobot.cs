@@ -31,13 +31,13 @@ public class CleaningRobot : MonoBehaviour, IFeedbackAction
         if (isActive)
         {
             GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnTapSound);
-            GameManager.instance.soundKit.PlayClip(SceneSound.instance.cleaningRobotOn);
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.cleaningRobotOff);
             StopCleaning();
         }
         else
         {
             GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnTapSound);
-            GameManager.instance.soundKit.PlayClip(SceneSound.instance.cleaningRobotOff);
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.cleaningRobotOn);
             StartCleaning();
         }
     }

@@ -7,6 +7,8 @@ public class FeedbackActionRadio : MonoBehaviour, IFeedbackAction {
 	public ParticleSystem musicalNotesParticles;
 	public AudioClip shortMusicClip;
 
+	private Tween endAudioClipTween;
+
     //Función que debe llamar el KIT en respuesta
     void IFeedbackAction.PlayFeedbackAction(PointerEventData eventData)
     {
@@ -17,7 +19,11 @@ public class FeedbackActionRadio : MonoBehaviour, IFeedbackAction {
 			GameManager.instance.soundKit.PlayClip (shortMusicClip);
 		}
 
-		DOVirtual.DelayedCall (9f, () => {
+		if (endAudioClipTween != null) {
+			endAudioClipTween.Kill ();
+		}
+
+		endAudioClipTween = DOVirtual.DelayedCall (9f, () => {
 			EndAudioClip();
 		});
 
@@ -25,6 +31,12 @@ public class FeedbackActionRadio : MonoBehaviour, IFeedbackAction {
 
 	void EndAudioClip () {
 		musicalNotesParticles.Stop ();
+	}
+
+	void OnDestroy () {
+		if (endAudioClipTween != null) {
+			endAudioClipTween.Kill ();
+		}
 	}
 
 }

@@ -12,10 +12,16 @@ public class FeedbackActionRotateLoop : MonoBehaviour, IFeedbackAction {
 	public int loops;
 	public Ease easeFunction;
 
+	private Tween rotateTween;
+
     //Función que debe llamar el KIT en respuesta
     void IFeedbackAction.PlayFeedbackAction(PointerEventData eventData)
     {
-		target.DOLocalRotate (finalRotation, duration).SetDelay (delay).SetLoops (loops, LoopType.Yoyo).SetEase(easeFunction);
+		if (rotateTween != null) {
+			rotateTween.Kill (true);
+		}
+
+		rotateTween = target.DOLocalRotate (finalRotation, duration).SetDelay (delay).SetLoops (loops, LoopType.Yoyo).SetEase(easeFunction);
     }
 
 }

@@ -94,4 +94,10 @@ public class FeedbackActionToggleAudioClip : MonoBehaviour, IFeedbackAction {
 
 	}
 
+	private void OnDestroy() {
+		if (GameManager.instance != null) {
+			GameManager.instance.gameStateChanged -= OnGameStateChanged;
+		}
+	}
+
 }

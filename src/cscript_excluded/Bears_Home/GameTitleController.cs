@@ -51,6 +51,8 @@ public class GameTitleController : MonoBehaviour
 		storiesImage.color = imageColor;
 		storiesTransform.localScale = new Vector3 (0.8f, 0.8f, 0.8f);
 
+		imageColor = buttonPlayImage.color;
+		imageColor.a = 0;
 		buttonPlayImage.color = imageColor;
 	}
 

@@ -253,4 +253,12 @@ public class CharacterCaptor : ReceiverReaction
 
         GameManager.instance.gameStateChanged += this.OnGameStateChanged;
     }
+
+    private void OnDestroy()
+    {
+        if (GameManager.instance != null)
+        {
+            GameManager.instance.gameStateChanged -= this.OnGameStateChanged;
+        }
+    }
 }

@@ -72,4 +72,12 @@ public class PlayClipOnCharacterCaptured : MonoBehaviour, ICharacterCaptorEvents
 
         GameManager.instance.gameStateChanged += this.OnGameStateChanged;
     }
+
+    private void OnDestroy()
+    {
+        if (GameManager.instance != null)
+        {
+            GameManager.instance.gameStateChanged -= this.OnGameStateChanged;
+        }
+    }
 }

@@ -212,7 +212,7 @@ public class BirthEngine : MonoBehaviour
                 if (mother.outfit.characterOutfitBottom != null)
                 {
                     mother.outfit.characterOutfitBottom.ReleaseInteractable(outfitReleasePosition.position, false);
-                    mother.outfit.characterOutfitBottom.interactable.transform.position = outfitReleasePosition.position - Vector3.back;
+                    mother.outfit.characterOutfitBottom.interactable.transform.position = outfitReleasePosition.position + Vector3.back;
                 }
 
                 mother.outfit.SetDefaultClothes();

@@ -174,4 +174,12 @@ public class VetScanner : MonoBehaviour, ICharacterCaptorEvents
     {
         PlayToddlersKit.Singleton<GameManager>.instance.gameStateChanged += OnGameStateChanged;
     }
+
+    private void OnDestroy()
+    {
+        if (PlayToddlersKit.Singleton<GameManager>.instance != null)
+        {
+            PlayToddlersKit.Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+        }
+    }
 }

@@ -57,6 +57,9 @@ public class DoctorsOfficeBodyAnalyzer : MonoBehaviour, ICharacterCaptorEvents
             transitionTween.Kill();
         }
         laser.Stop();
+        scanningScreen.SetActive(false);
+        activeScreen.SetActive(false);
+        standbyScreen.SetActive(true);
     }
 
     void ICharacterCaptorEvents.OnDragCharacterExit(Interactable interactable)

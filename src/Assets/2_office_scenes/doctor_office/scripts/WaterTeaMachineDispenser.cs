@@ -16,6 +16,10 @@ public class WaterTeaMachineDispenser : MonoBehaviour, IDrinkDispenserEvent
 
     void IDrinkDispenserEvent.OnDispenseStarted()
     {
+        if (source != null)
+        {
+            source.Stop();
+        }
         source = Singleton<GameManager>.instance.soundKit.PlayClip(audioClip);
         source.loop = true;
 

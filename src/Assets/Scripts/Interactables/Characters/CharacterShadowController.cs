@@ -38,6 +38,7 @@ public class CharacterShadowController : TouchEvent
         else
         {
             shadowTransform.SetActive(false);
+            shadowTransform.transform.DOKill();
             shadowTransform.transform.localScale = new Vector3(.4f, .4f, .4f);
         }
 

@@ -9,7 +9,7 @@ public class StoreChildrenOnEnable : MonoBehaviour
         int count = transform.childCount;
         for (int i = 0; i < count; i++)
         {
-            Interactable interactable = transform.GetChild(0).GetComponent<Interactable>();
+            Interactable interactable = transform.GetChild(i - (count - transform.childCount)).GetComponent<Interactable>();
 			if (storage.CheckFreeSpace(interactable))
 			{
 				interactable.SetBusy(false);

@@ -103,4 +103,12 @@ public class Incubator : MonoBehaviour, ICharacterCaptorEvents
 	{
 		CalviLioKit.Singleton<GameManager>.instance.gameStateChanged += OnGameStateChanged;
 	}
+
+	private void OnDestroy()
+	{
+		if (CalviLioKit.Singleton<GameManager>.instance != null)
+		{
+			CalviLioKit.Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+		}
+	}
 }

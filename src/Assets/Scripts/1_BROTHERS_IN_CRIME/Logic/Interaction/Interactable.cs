@@ -430,4 +430,10 @@ public class Interactable : MonoBehaviour,
 
         GameManager.instance.gameStateChanged += OnGameStateChanged;
     }
+
+    private void OnDestroy() {
+        if (GameManager.instance != null) {
+            GameManager.instance.gameStateChanged -= OnGameStateChanged;
+        }
+    }
 }

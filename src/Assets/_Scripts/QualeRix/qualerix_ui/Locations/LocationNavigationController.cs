@@ -87,14 +87,14 @@ public class LocationNavigationController : MonoBehaviour {
  }
 
  private void MoveCamera(float movementDelta) {
-  if (cameraMoving != null) {
-   cameraMoving();
-  }
-  
   Vector3 destCameraPosition = CalviLioKit.Singleton<SceneNavigationController>.instance.cameraTransform.localPosition;
   destCameraPosition.x += movementDelta;
   destCameraPosition.x = Mathf.Clamp(destCameraPosition.x, locationMinScroll, locationMaxScroll);
   CalviLioKit.Singleton<SceneNavigationController>.instance.cameraTransform.localPosition = destCameraPosition;
+
+  if (cameraMoving != null) {
+   cameraMoving();
+  }
  }
 
  private IEnumerator StartEdgeScroll() {

@@ -85,4 +85,10 @@ public class UltrasoundReceiver : ReceiverReaction {
 		pregnantCharacterScreen.SetActive(false);
 		isTrasducerRunning = false;
 	}
+
+	private void OnDestroy() {
+		if(delayedCallTween != null) {
+			delayedCallTween.Kill();
+		}
+	}
 }

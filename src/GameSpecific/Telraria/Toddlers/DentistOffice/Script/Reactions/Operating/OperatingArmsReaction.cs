@@ -158,4 +158,11 @@ public class OperatingArmsReaction : MonoBehaviour, IFeedbackAction {
 	private void Start () {
 		Singleton<GameManager>.instance.gameStateChanged += OnGameStateChanged;
 	}
+
+	private void OnDestroy() {
+		CancelTweener();
+		if (Singleton<GameManager>.instance != null) {
+			Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+		}
+	}
 }

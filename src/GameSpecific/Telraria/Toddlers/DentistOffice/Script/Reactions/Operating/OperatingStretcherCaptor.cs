@@ -72,4 +72,10 @@ public class OperatingStretcherCaptor : MonoBehaviour, ICharacterCaptorEvents {
 	private void Start () {
 		Singleton<GameManager>.instance.gameStateChanged += OnGameStateChanged;
 	}
+
+	private void OnDestroy() {
+		if (Singleton<GameManager>.instance != null) {
+			Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+		}
+	}
 }
