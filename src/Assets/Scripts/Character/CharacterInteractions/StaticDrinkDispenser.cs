@@ -13,7 +13,7 @@ public class StaticDrinkDispenser : ReceiverReaction
 
     public override bool CheckReactionConditions(Interactable interactable)
     {
-        if (!(InteractableProperty)interactable.drinkable)
+        if (!interactable.drinkable)
             return false;
 
         if (interactable.drinkable.drinkAmount > 60)

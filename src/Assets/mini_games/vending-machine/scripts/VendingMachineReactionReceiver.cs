@@ -5,7 +5,7 @@ public class VendingMachineReactionReceiver : ReceiverReaction
 {
 	public override bool CheckReactionConditions(Interactable interactable)
 	{
-		if(interactableToReact == null && interactable.disposable as InteractableProperty != null && interactable.interactableType == InteractableType.OrangeBottle)
+		if(interactableToReact == null && interactable.disposable != null && interactable.interactableType == InteractableType.OrangeBottle)
 		{
 			return true;
 		}

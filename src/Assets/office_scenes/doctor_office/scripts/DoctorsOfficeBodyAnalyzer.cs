@@ -25,7 +25,7 @@ public class DoctorsOfficeBodyAnalyzer : MonoBehaviour, ICharacterCaptorEvents
         teenScreen.SetActive(false);
         kidScreen.SetActive(false);
 
-        if (interactable.character as InteractableProperty)
+        if (interactable.character)
         {
             if (interactable.character.characterAge == CharacterAge.Adult && interactable.character.characterSpecies == CharacterSpecies.Default)
             {

@@ -34,7 +34,7 @@ public class DoctorsOfficeHeightAnalyzer : MonoBehaviour, ICharacterCaptorEvents
 
         laser.Play();
 
-        if (interactable.character as InteractableProperty)
+        if (interactable.character)
         {
             if (interactable.character.characterAge == CharacterAge.Adult && (interactable.character.characterSpecies == CharacterSpecies.Default || interactable.character.characterSpecies == CharacterSpecies.Android))
             {
