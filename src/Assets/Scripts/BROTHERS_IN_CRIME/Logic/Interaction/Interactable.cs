@@ -30,7 +30,7 @@ public class Interactable : MonoBehaviour,
     public bool randomRotation;
 
     private static PhysicMaterial draggingMaterial;
-    private const int layerMaskForReceiversRaycast = 1 << 13; //layer of the receiver's "AreaDetector" GameObject
+    private const int layerMaskForReceiversRaycast = 1 << reactionLayer; //layer of the receiver's "AreaDetector" GameObject
     private const float velocityStrength = 20;
 
     private TouchEvent[] touchReactions;
