@@ -45,7 +45,7 @@ public class NavigationButton : MonoBehaviour, IPointerClickHandler {
   float completeTransitionDuration = 0;
 
   for (int i = 0; i < buttonTransitions.Length; i++) {
-   completeTransitionDuration += (buttonTransitions[i] as NavigationButtonTransition).delayForNextTransition;
+   completeTransitionDuration += buttonTransitions[i].delayForNextTransition;
   }
 
   CalviLioKit.Singleton<SceneNavigationController>.instance.NavigationMovementStart(buttonLocation, completeTransitionDuration);
