@@ -416,9 +416,7 @@ public class CharacterSelectionDock : MonoBehaviour
 	{
 		UpdateActiveButtons();
 
-		bool reorderTransition = useTransition;
-
-		this.ReorderButtons (0F, reorderTransition);
+		this.ReorderButtons (0F, useTransition);
 	}
 
 	private void UpdateActiveButtons()
