@@ -445,11 +445,11 @@ public class CharacterSelectionDock : MonoBehaviour
 		{
 			if (activeButton.isAnimating || !useTransition)
 			{
-				activeButton.transform.localPosition = new Vector3(startingPoint + (activeButton.positionInDock * 0.7f), 0f, 0f);
+				activeButton.transform.localPosition = new Vector3(startingPoint + (activeButton.positionInDock * spaceBetweenCharacters), 0f, 0f);
 			}
 			else
 			{
-				activeButton.transform.DOLocalMoveX(startingPoint + (activeButton.positionInDock * 0.7f), 0.5f).SetEase(Ease.OutExpo);
+				activeButton.transform.DOLocalMoveX(startingPoint + (activeButton.positionInDock * spaceBetweenCharacters), 0.5f).SetEase(Ease.OutExpo);
 			}
 		}
 
