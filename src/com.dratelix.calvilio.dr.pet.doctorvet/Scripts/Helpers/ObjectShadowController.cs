@@ -49,9 +49,9 @@ public class ObjectShadowController : TouchEvent
 		{
 			return;
 		}
-		float num = collisionInfo.transform.position.y + 0.1f;
-		float num2 = collisionInfo.transform.position.y - 0.1f;
-		if (collisionInfo.collider.gameObject.layer == 14 && base.transform.position.y < num && base.transform.position.y > num2)
+		float maxY = collisionInfo.transform.position.y + 0.1f;
+		float minY = collisionInfo.transform.position.y - 0.1f;
+		if (collisionInfo.collider.gameObject.layer == surfaceLayerNum && transform.position.y < maxY && transform.position.y > minY)
 		{
 			SetShadow(true);
 			return;
@@ -59,9 +59,9 @@ public class ObjectShadowController : TouchEvent
 		if (isDebug)
 		{
 			Debug.Log("---");
-			Debug.Log(num);
-			Debug.Log(num2);
-			Debug.Log(base.transform.position.y);
+			Debug.Log(maxY);
+			Debug.Log(minY);
+			Debug.Log(transform.position.y);
 			Debug.Log("****");
 		}
 	}
