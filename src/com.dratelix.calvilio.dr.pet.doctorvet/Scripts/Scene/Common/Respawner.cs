@@ -4,16 +4,16 @@ public class Respawner : MonoBehaviour
 {
     public void RespawnDisposedInteractable(ReceiverStorage storage)
     {
-        for (int num = base.transform.childCount; num > 0; num--)
+        for (int i = transform.childCount; i > 0; i--)
         {
-            StorableProperty component = base.transform.GetChild(num - 1).GetComponent<StorableProperty>();
-            if (storage.CheckFreeSpace(component.interactable))
+            StorableProperty storable = transform.GetChild(i - 1).GetComponent<StorableProperty>();
+            if (storage.CheckFreeSpace(storable.interactable))
             {
-                component.interactable.SetBusy(false);
-                component.interactable.interactableRigidbody.isKinematic = false;
-                component.interactable.surfaceCollider.isTrigger = false;
-                component.gameObject.SetActive(true);
-                storage.StoreInteractable(component, false);
+                storable.interactable.SetBusy(false);
+                storable.interactable.interactableRigidbody.isKinematic = false;
+                storable.interactable.surfaceCollider.isTrigger = false;
+                storable.gameObject.SetActive(true);
+                storage.StoreInteractable(storable, false);
                 break;
             }
         }
