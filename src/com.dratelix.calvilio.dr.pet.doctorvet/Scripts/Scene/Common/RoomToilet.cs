@@ -81,8 +81,7 @@ public class RoomToilet : MonoBehaviour, ICharacterCaptorEvents
 
     private void UpdateColliders()
     {
-        LogicLockerCollider[] array = logicLockers;
-        foreach (LogicLockerCollider logicLockerCollider in array)
+        foreach (LogicLockerCollider logicLockerCollider in logicLockers)
         {
             if (isCharacterOnToilet)
             {

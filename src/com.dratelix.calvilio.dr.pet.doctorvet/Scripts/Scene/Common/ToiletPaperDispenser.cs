@@ -24,8 +24,7 @@ public class ToiletPaperDispenser : MonoBehaviour, IBeginDragHandler, IDragHandl
 
     public void RefillToiletPaper()
     {
-        Interactable[] array = toiletPapers;
-        foreach (Interactable interactable in array)
+        foreach (Interactable interactable in toiletPapers)
         {
             if (interactable.gameObject.activeInHierarchy)
             {
@@ -43,13 +42,13 @@ public class ToiletPaperDispenser : MonoBehaviour, IBeginDragHandler, IDragHandl
     {
         if (paperGroup.childCount > 0)
         {
-            Interactable component = paperGroup.GetChild(0).GetComponent<Interactable>();
-            component.interactableRigidbody.isKinematic = false;
-            component.surfaceCollider.isTrigger = false;
-            component.SetBusy(false);
-            component.gameObject.SetActive(true);
-            component.transform.SetParent(CalviLioKit.Singleton<SceneNavigationController>.instance.actualLocation.interactablesGroup);
-            Interactable.TransferTouch(eventData, component.gameObject);
+            Interactable toiletPaper = paperGroup.GetChild(0).GetComponent<Interactable>();
+            toiletPaper.interactableRigidbody.isKinematic = false;
+            toiletPaper.surfaceCollider.isTrigger = false;
+            toiletPaper.SetBusy(false);
+            toiletPaper.gameObject.SetActive(true);
+            toiletPaper.transform.SetParent(CalviLioKit.Singleton<SceneNavigationController>.instance.actualLocation.interactablesGroup);
+            Interactable.TransferTouch(eventData, toiletPaper.gameObject);
             UpdateView();
         }
     }
