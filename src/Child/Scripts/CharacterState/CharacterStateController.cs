@@ -398,7 +398,7 @@ public class CharacterStateController : MonoBehaviour {
 	}
 
 	private bool GetIfHandsEmpty() {
-		if ((InteractableProperty)character.leftHandInteractable || (InteractableProperty)character.rightHandInteractable) {
+		if (character.leftHandInteractable || character.rightHandInteractable) {
 			return false;
 		}
 
