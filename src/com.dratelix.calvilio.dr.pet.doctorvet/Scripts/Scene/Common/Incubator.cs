@@ -43,7 +43,7 @@ public class Incubator : MonoBehaviour, ICharacterCaptorEvents
 		transitionTween = vetIncubatorTop.DOLocalMoveY(0f, 1f).SetEase(Ease.OutExpo);
 		if (playSound && isGameStarted)
 		{
-			CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip((CalviLioKit.Singleton<SceneSound>.instance).heartMonitor);
+			CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.heartMonitor);
 		}
 	}
 

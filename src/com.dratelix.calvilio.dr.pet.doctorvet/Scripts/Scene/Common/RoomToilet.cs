@@ -76,7 +76,7 @@ public class RoomToilet : MonoBehaviour, ICharacterCaptorEvents
 
     private void PlayFlushSound()
     {
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip((CalviLioKit.Singleton<SceneSound>.instance).flushToilet);
+        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.flushToilet);
     }
 
     private void UpdateColliders()

@@ -64,7 +64,7 @@ public class SunscreenCharacterInteraction : CharacterInteraction
 		if (characterToReact != null && characterToReact.appearance != null)
 		{
 			CalviLioKit.Singleton<EffectsController>.instance.ShowSuccessParticles(characterToReact.containerHead.position + new Vector3(0f, 0.4f, 0f), true);
-			CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip((CalviLioKit.Singleton<SceneSound>.instance).OnSuccess);
+			CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.OnSuccess);
 			characterToReact.appearance.ToggleSkinColor();
 		}
 		changeSkinColorDelayed = ChangeSkinColor();
