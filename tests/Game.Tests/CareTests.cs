@@ -185,7 +185,7 @@ public class CareTests : GameTest {
         Assert.DoesNotContain(scene.sound.characterEating, Engine.playedClips);
     }
 
-    [Theory] // B-J4, B-J5, C-J40, C-J41
+    [Theory]
     [InlineData(typeof(HairBrushCharacterInteraction), "Hair/Haircut1")]
     [InlineData(typeof(ChangeHairColorOnDrag), "Hair/Haircut0/Color1")]
     [InlineData(typeof(ShaverCharacterInteraction), "Beard/Beard0")]

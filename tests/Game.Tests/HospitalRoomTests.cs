@@ -240,7 +240,7 @@ public class HospitalRoomTests : GameTest {
         Assert.True(kid.containerEyesNormal.gameObject.activeSelf);
     }
 
-    [Fact] // A-J42
+    [Fact]
     public void KidsBedMonitorShowsWhileAPatientLiesThere() {
         var seat = MainScene.Seat("KidsBed", scene.lobby.transform, new Vector3(1, .5f, 1), CharacterState.LyingDown, CharacterAge.Kid);
         var bed = seat.gameObject.AddComponent<KidsBedCharacterReceiver>();

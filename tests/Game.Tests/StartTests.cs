@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 public class StartTests : GameTest {
-    [Fact] // B-J46
+    [Fact]
     public void TouchWorksOnlyWhilePlayingAndGoingBackToTitleCancelsDrag() {
         var toy = MainScene.Prop("Toy", Props, new Vector3(-1, .5f, 0));
         scene.Load();
@@ -25,7 +25,7 @@ public class StartTests : GameTest {
         Assert.True(scene.title.gameObject.activeSelf);
     }
 
-    [Fact] // A-J44
+    [Fact]
     public void TitleAnimatesInAfterFirstShowThenIdles() {
         scene.Load();
         Engine.Run(2);
@@ -38,7 +38,7 @@ public class StartTests : GameTest {
         Assert.Equal(70 + 6 * Mathf.Cos(1.5f * Time.time), scene.title.centralHopsital.localPosition.y, 3);
     }
 
-    [Fact] // C-J7, A-J30
+    [Fact]
     public void IntroFliesIntoTheLobbyAndSlidesTheDockIn() {
         var intro = scene.game.GetComponent<Introduction>();
         scene.Load();
@@ -65,7 +65,7 @@ public class StartTests : GameTest {
         Assert.Equal(GameState.Playing, GameManager.instance.gameState);
     }
 
-    [Fact] // B-J47
+    [Fact]
     public void MusicPlaylistMovesToTheNextTrackWhenOneEnds() {
         scene.sound.backgroundMusics = new[] { MainScene.Clip("A", 2), MainScene.Clip("B", 2), MainScene.Clip("C", 2) };
         scene.Load();
@@ -77,7 +77,7 @@ public class StartTests : GameTest {
         Assert.True(scene.sound.musicSource.isPlaying);
     }
 
-    [Fact] // A-J40
+    [Fact]
     public void TappingTheRadioFadesTheMusicIntoTheNextTrack() {
         var radio = MainScene.Node("Radio", scene.lobby.transform, new Vector3(2, 1, 0));
         MainScene.Box(radio, Vector3.one * .5f);
@@ -109,7 +109,7 @@ public class StartTests : GameTest {
         Assert.Null(kit.PlayClip(null));
     }
 
-    [Fact] // C-J8, B-J49
+    [Fact]
     public void IntroPedestrianWearsOneRandomLookAndWalksFromTheOtherPathsEnd() {
         var walker = MainScene.Node("Pedestrian", scene.game.GetComponent<Introduction>().introductionGroup.transform);
         walker.SetActive(false);
