@@ -1,5 +1,5 @@
 // A small working replacement for DOTween (Demigiant, http://dotween.demigiant.com), written for this
-// project from its callers in src/: only the types and members they call (shared/gaps.md §5), with
+// project from its callers in src/: only the types and members they call, with
 // DOTween's signatures. Tweens really interpolate their targets over time, with DOTween's eases,
 // delays, loops, callbacks and kill rules; they are driven only by DG.Tweening.Core.TweenManager.Update,
 // which the engine stand-in (UnityEngine.Engine.Step) calls once per frame.
